@@ -1,0 +1,143 @@
+// The start: plays the Unity player's part. It loads the first scene, then reads one command a
+// line, turns it into taps, drags, waits and key presses, and runs the frames.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Host
+{
+    public const string FirstScene = "RCSplashScreen";
+
+    /// <summary>Forgets any earlier run and loads the first scene, as the player does at launch.</summary>
+    public static void Start()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        Engine.resourceBuilder = Prefabs.Build;
+        Engine.LoadLevel(FirstScene);
+        Frame();
+    }
+
+    /// <summary>Runs one typed command; false when the game should end.</summary>
+    public static bool Run(string line)
+    {
+        string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        switch (words[0])
+        {
+            case "tap" when words.Length == 2:
+                Tap(words[1]);
+                break;
+            case "drag" when words.Length == 3:
+                Drag(words[1], words[2]);
+                break;
+            case "back":
+                Back();
+                break;
+            case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
+                Wait(seconds);
+                break;
+            case "look":
+                Look();
+                break;
+            case "quit":
+                return false;
+            default:
+                Engine.Print("unknown command: " + line);
+                break;
+        }
+        return !Engine.quitRequested;
+    }
+
+    static GameObject Find(string name)
+    {
+        GameObject go = Engine.Active().FirstOrDefault(o => o.name == name);
+        if (go == null) Engine.Print("no active object named " + name);
+        return go;
+    }
+
+    /// <summary>A press on the object's position in one frame and the release in the next.</summary>
+    public static void Tap(string name)
+    {
+        GameObject go = Find(name);
+        if (go == null) return;
+        Input.pointer = Camera.ToScreen(go.transform.position);
+        Input.held = Input.pressedThisFrame = true;
+        Frame();
+        Input.held = false;
+        Input.releasedThisFrame = true;
+        Frame();
+    }
+
+    /// <summary>A press on one object, a move over a few frames onto the other, the release, and one frame more.</summary>
+    public static void Drag(string name, string targetName)
+    {
+        GameObject go = Find(name), target = Find(targetName);
+        if (go == null || target == null) return;
+        Vector3 from = Camera.ToScreen(go.transform.position), to = Camera.ToScreen(target.transform.position);
+        Input.pointer = from;
+        Input.held = Input.pressedThisFrame = true;
+        Frame();
+        for (int i = 1; i <= DragFrames; i++)
+        {
+            Input.pointer = from + (to - from) * ((float)i / DragFrames);
+            Frame();
+        }
+        Input.held = false;
+        Input.releasedThisFrame = true;
+        Frame();
+        Frame();
+    }
+
+    const int DragFrames = 5;
+
+    /// <summary>The device back key: down in one frame, up in the next.</summary>
+    public static void Back()
+    {
+        Input.escapeDown = true;
+        Frame();
+        Input.escapeDown = false;
+        Input.escapeUp = true;
+        Frame();
+        Input.escapeUp = false;
+    }
+
+    public static void Wait(float seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / Time.frameLength) && !Engine.quitRequested; i++) Frame();
+    }
+
+    static void Frame()
+    {
+        Engine.Step();
+        Input.pressedThisFrame = Input.releasedThisFrame = false;
+    }
+
+    /// <summary>The scene's name, then each active object, indented under its parent, with its sprite or text.</summary>
+    public static void Look()
+    {
+        Engine.Print("scene " + Application.loadedLevelName);
+        foreach (GameObject root in Engine.Roots()) Look(root, "  ");
+    }
+
+    static void Look(GameObject go, string indent)
+    {
+        if (!go.activeSelf) return;
+        string line = indent + go.name;
+        tk2dSprite sprite = go.GetComponent<tk2dSprite>();
+        if (sprite != null && sprite.spriteName != null) line += " [" + sprite.spriteName + "]";
+        Engine.Print(line);
+        foreach (Transform child in go.transform.children) Look(child.gameObject, indent + "  ");
+    }
+}
+
+public static class Program
+{
+    public static void Main()
+    {
+        Host.Start();
+        string line;
+        while ((line = Console.ReadLine()) != null && Host.Run(line)) { }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine's static services: Time, Debug, Application, Resources, Input,
+// Screen, Physics and text assets. What the game logs and loads is printed as it happens.
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal const float frameLength = 0.02f;
+        static float scale = 1f;
+
+        public static float time { get; internal set; }
+
+        internal static float deltaTime { get { return frameLength * scale; } }
+
+        public static float timeScale
+        {
+            get { return scale; }
+            set { scale = value; }
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
+
+        public static void LogError(object message) { Engine.Print("error: " + message); }
+    }
+
+    public static class Application
+    {
+        public static string loadedLevelName { get { return Engine.levelName; } }
+
+        public static void LoadLevel(string name) { Engine.RequestLevel(name); }
+    }
+
+    public static class Resources
+    {
+        public static Object Load(string path) { return Engine.LoadResource(path); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 960; } }
+        public static int height { get { return 640; } }
+    }
+
+    public enum KeyCode { Escape }
+
+    /// <summary>The host sets the pointer and keys before each frame; one mouse button, one key.</summary>
+    public static class Input
+    {
+        internal static Vector3 pointer;
+        internal static bool held, pressedThisFrame, releasedThisFrame, escapeDown, escapeUp;
+    }
+
+    public static class Physics
+    {
+        /// <summary>The nearest enabled collider of an active object under the ray, triggers included.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hit, float distance = Mathf.Infinity)
+        {
+            hit = new RaycastHit();
+            Collider nearest = Engine.Active()
+                .SelectMany(go => go.components.OfType<Collider>())
+                .Where(c => c.enabled && !c.destroyed && c.Contains(ray.origin.x, ray.origin.y))
+                .Where(c => c.transform.position.z - ray.origin.z <= distance)
+                .OrderBy(c => c.transform.position.z)
+                .FirstOrDefault();
+            hit.collider = nearest;
+            return nearest != null;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text;
+    }
+}
