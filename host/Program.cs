@@ -127,6 +127,8 @@ public static class Host
         string line = indent + go.name;
         tk2dSprite sprite = go.GetComponent<tk2dSprite>();
         if (sprite != null && sprite.spriteName != null) line += " [" + sprite.spriteName + "]";
+        tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
+        if (text != null) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
         Engine.Print(line);
         foreach (Transform child in go.transform.children) Look(child.gameObject, indent + "  ");
     }

@@ -11,7 +11,10 @@ public static class Scenes
         Engine.scenes.Clear();
         nextCell = 0;
         Add("RCSplashScreen", SplashScreen);
-        Add("RCMainMenu", () => { });
+        Add("RCMainMenu", MainMenu);
+        Add("RCCutscene", () => { });
+        Add("RCWorldMap", () => { });
+        Add("RCLoadingScreen", () => { });
     }
 
     static void Add(string name, Action build) { Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build)); }
@@ -24,6 +27,59 @@ public static class Scenes
         SplashScreenController splash = Obj("SplashScreenController").AddComponent<SplashScreenController>();
         splash.logo = Sprite("logo", "logo");
         Button("OnStartGame", splash.gameObject, "OnStartGame");
+    }
+
+    static void MainMenu()
+    {
+        MainCamera();
+        Obj("MusicController").AddComponent<MusicController>();
+        MainMenuController menu = Obj("MainMenuController").AddComponent<MainMenuController>();
+        GameObject target = menu.gameObject;
+
+        // The main page, with the pages that the panel slides into view around it.
+        GameObject panel = menu.menuPanel = Obj("menuPanel");
+        Labelled(Button("OnNewGame", target, "OnNewGame", panel), "newGame");
+        menu.continueButton = Labelled(Button("continueButton", target, "OnContinue", panel), "continue");
+        menu.profileButton = Labelled(Button("profileButton", target, "OnProfile", panel), "profile");
+        Labelled(Button("OnCredits", target, "OnCredits", panel), "credits");
+        Button("OnPostFacebook", target, "OnPostFacebook", panel);
+        Button("OnPostTwitter", target, "OnPostTwitter", panel);
+        Button("OnCompetition", target, "OnCompetition", panel);
+        Button("OnCompetitionTutorial", target, "OnCompetitionTutorial", panel);
+        menu.windmill = Button("windmill", target, "OnWindmillPress", panel);
+        menu.antenna = Button("antenna", target, "OnAntennaPress", panel);
+        menu.rotatingLight = Sprite("rotatingLight", "light", panel);
+        Text("ProfileText", "", panel);
+
+        menu.boyChar = Button("boyChar", target, "OnSelectBoy", panel);
+        menu.girlChar = Button("girlChar", target, "OnSelectGirl", panel);
+        menu.girlChar.transform.localScale = new Vector3(0.9f, 0.9f, 1);
+        menu.boyCharColor = Sprite("boyCharColor", "chara-boy-color", menu.boyChar);
+        menu.girlCharColor = Sprite("girlCharColor", "chara-girl-color", menu.girlChar);
+        menu.girlCharColor.SetActive(false);
+        menu.charImage = Sprite("charImage", "chara-boy", panel);
+        menu.arrow = Sprite("arrow", "arrow", panel);
+        menu.nameText = Text("nameText", "", panel);
+
+        ProfileController profiles = Obj("ProfileController", panel).AddComponent<ProfileController>();
+        profiles.btnProfile = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject slot = profiles.btnProfile[i] = Button("OnProfile" + i, profiles.gameObject, "OnProfile" + i, panel);
+            slot.AddComponent<Profile>();
+            foreach (string label in new[] { "ButtonTxt", "ChapterTxt", "MoneyTxt", "DiamondTxt", "StarsTxt" }) Text(label + i, "", slot);
+        }
+
+        // The chrome that stays in view while the panel moves.
+        menu.backButton = Button("backButton", target, "OnBackButtonPress");
+        menu.backButton.SetActive(false);
+        menu.goButton = Labelled(Button("goButton", target, "OnStartGame"), "go");
+        menu.goButton.SetActive(false);
+        menu.exitButton = Button("exitButton", target, "OnExitGame");
+        menu.musicButton = Button("musicButton", target, "OnToggleMusic");
+        SetSprite(menu.musicButton, "music-on-button");
+        menu.soundButton = Button("soundButton", target, "OnToggleSound");
+        SetSprite(menu.soundButton, "sound-on-button");
     }
 
     // ---- helpers shared with Prefabs ----
@@ -48,9 +104,28 @@ public static class Scenes
     public static GameObject Sprite(string name, string sprite, GameObject parent = null)
     {
         GameObject go = Obj(name, parent);
-        tk2dSprite s = go.AddComponent<tk2dSprite>();
-        s.spriteId = s.GetSpriteIdByName(sprite);
+        SetSprite(go, sprite);
         return go;
+    }
+
+    public static void SetSprite(GameObject go, string sprite)
+    {
+        tk2dSprite s = go.GetComponent<tk2dSprite>() ?? go.AddComponent<tk2dSprite>();
+        s.spriteId = s.GetSpriteIdByName(sprite);
+    }
+
+    public static GameObject Text(string name, string text, GameObject parent = null)
+    {
+        GameObject go = Obj(name, parent);
+        go.AddComponent<tk2dTextMesh>().text = text;
+        return go;
+    }
+
+    /// <summary>Gives a button a label that shows the language file's text for the key.</summary>
+    public static GameObject Labelled(GameObject button, string key)
+    {
+        Text("label", "", button).AddComponent<LanguageCustomizer>().key = key;
+        return button;
     }
 
     /// <summary>

@@ -79,7 +79,19 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 		level = 0;
 		//Money
 		money = 0;
+		diamond = 0;
 		star = 0;
+
+		charGender = null;
+		hasReceivedDailyBonus = false;
+		hasReceivedFBBonus = false;
+		hasReceivedTwitterBonus = false;
+		hasReceivedRateBonus = false;
+		lastDayReceivedDailyBonus = 0;
+		sisHasUnlocked = false;
+		marioHasUnlocked = false;
+		johnHasUnlocked = false;
+		hasRemovedAds = false;
 		
 		//Unlocked or not
 		unlockedChapters = new bool[] {true, false, false, false, false, false, false};

@@ -361,8 +361,9 @@ public class MainMenuController : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Switching profile loads that profile's game and volume, stores the chosen index, refreshes
-	/// Continue and the label, then returns to the main page.
+	/// Switching profile loads that profile's game and volume, applies the volume to the audio
+	/// categories and the toggle sprites, stores the chosen index, refreshes Continue and the
+	/// label, then returns to the main page.
 	/// </summary>
 	void OnChooseProfile(int index)
 	{
@@ -370,6 +371,11 @@ public class MainMenuController : MonoBehaviour
 		SingletonMonoBehaviour<GameData>.Instance.LoadGame();
 		SingletonMonoBehaviour<GameData>.Instance.LoadVolume();
 		SingletonMonoBehaviour<GameData>.Instance.SaveChosenPlayerIndex();
+		
+		AudioController.SetCategoryVolume("Music", SingletonMonoBehaviour<GameData>.Instance.musicVolume);
+		AudioController.SetCategoryVolume("Sound", SingletonMonoBehaviour<GameData>.Instance.soundVolume);
+		musicButton.GetComponent<tk2dSprite>().spriteId = musicButton.GetComponent<tk2dSprite>().GetSpriteIdByName(SingletonMonoBehaviour<GameData>.Instance.musicVolume == 0f ? "music-off-button" : "music-on-button");
+		soundButton.GetComponent<tk2dSprite>().spriteId = soundButton.GetComponent<tk2dSprite>().GetSpriteIdByName(SingletonMonoBehaviour<GameData>.Instance.soundVolume == 0f ? "sound-off-button" : "sound-on-button");
 		
 		if (SingletonMonoBehaviour<GameData>.Instance.isPlayingFirstTime)
 		{
@@ -595,7 +601,7 @@ public class MainMenuController : MonoBehaviour
     void OnReceivePostNotification(int type, bool isSuccess)
     {
     	// The popup is placed at z -5 at this object's position; all four result branches create
-    	// the same popup.
+    	// the same popup, which tells the result and closes with its one button.
     	Vector3 spawnPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, -5);
 		GameObject tempPopupGO = Resources.Load("UI/PopUpScreen") as GameObject;
     	GameObject popup;
@@ -621,6 +627,11 @@ public class MainMenuController : MonoBehaviour
 				popup = Instantiate(tempPopupGO, spawnPos, gameObject.transform.rotation) as GameObject;
 			}
 		}
+		popupScreen = popup;
+		Dictionary<string, string> dict = new Dictionary<string, string>();
+		dict.Add("Close", "closePopupQuitGame");
+		popupIsShowing = true;
+		EventsManager.OnNotification(isSuccess ? Localization.instance.Get("popupPostSuccess").Replace("\\n", "\n") : "Post Failed", dict);
     }
 	
 	void OnToggleMusic()

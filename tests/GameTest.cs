@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -25,8 +26,19 @@ public abstract class GameTest : IDisposable
     protected void Run(params string[] commands)
     {
         foreach (string command in commands) Host.Run(command);
-        Assert.DoesNotContain("exception:", Output);
+        Assert.False(Output.Contains("exception:"), Output);
     }
+
+    /// <summary>Starts the game and taps through the splash into the main menu.</summary>
+    protected void OpenMenu()
+    {
+        Host.Start();
+        Run("tap OnStartGame", "wait 1");
+    }
+
+    protected static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
+
+    protected static string SpriteOf(string name) { return GameObject.Find(name).GetComponent<tk2dSprite>().spriteName; }
 
     public void Dispose()
     {

@@ -14,6 +14,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<Action> nextFrame = new List<Action>();
         static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
@@ -34,20 +35,21 @@ namespace UnityEngine
 
         public static void Print(string line) { Console.WriteLine(line); }
 
-        /// <summary>Forgets the whole game: objects, assets, time, the random seed, level and input.</summary>
+        /// <summary>Ends the whole game, as quitting does, and forgets assets, time, the random seed, level and input.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects) go.destroyed = true;
-            objects.Clear();
+            foreach (GameObject go in Roots()) DestroyNow(go);
             pendingDestroys.Clear();
             timedDestroys.Clear();
             coroutines.Clear();
+            nextFrame.Clear();
             resources.Clear();
             touching.Clear();
             pendingLevel = null;
             levelName = null;
             quitRequested = false;
             Time.time = 0;
+            Time.frameCount = 0;
             Time.timeScale = 1;
             fixedTime = 0;
             Random.generator = new System.Random(0);
@@ -88,8 +90,23 @@ namespace UnityEngine
             objects.Add(go);
         }
 
+        /// <summary>A plug-in's answer, which the device delivers on a later frame.</summary>
+        internal static void NextFrame(Action action) { nextFrame.Add(action); }
+
+        /// <summary>
+        /// As the engine deserialises a new script: arrays, lists and strings that it serialises
+        /// are empty, never null.
+        /// </summary>
         internal static void Added(Component c)
         {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (Serialized(f) && f.GetValue(c) == null)
+                    {
+                        if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                        else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), new int[f.FieldType.GetArrayRank()]));
+                        else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    }
             if (deferring == 0 && c.gameObject.inScene && c.gameObject.activeInHierarchy && c is MonoBehaviour mb)
                 Activate(mb);
         }
@@ -273,11 +290,12 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly;
-                    if (serialized) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (Serialized(f)) f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }
         }
+
+        static bool Serialized(FieldInfo f) { return (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly; }
 
         static object CopyValue(object value, Dictionary<Object, Object> map)
         {
@@ -348,12 +366,18 @@ namespace UnityEngine
         /// <summary>One frame: fixed steps with physics, Start, Update, coroutines, LateUpdate, then destroys and a level load.</summary>
         public static void Step()
         {
+            Time.frameCount++;
             Time.time += Time.deltaTime;
             while (fixedTime + Time.frameLength <= Time.time)
             {
                 fixedTime += Time.frameLength;
                 foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) Call(mb, "FixedUpdate", null);
                 Triggers();
+            }
+            foreach (Action answer in nextFrame.ToList())
+            {
+                nextFrame.Remove(answer);
+                answer();
             }
             if (beforeUpdate != null) beforeUpdate();
             foreach (MonoBehaviour mb in Running().Where(mb => !mb.started))

@@ -58,6 +58,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 
+        internal T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
+
         public T GetComponentInChildren<T>() where T : Component
         {
             if (!activeInHierarchy) return null;

@@ -11,6 +11,8 @@ namespace UnityEngine
 
         public static float time { get; internal set; }
 
+        internal static int frameCount;
+
         internal static float deltaTime { get { return frameLength * scale; } }
 
         public static float timeScale
@@ -32,6 +34,15 @@ namespace UnityEngine
         public static string loadedLevelName { get { return Engine.levelName; } }
 
         public static void LoadLevel(string name) { Engine.RequestLevel(name); }
+
+        /// <summary>The host is no device: it reports a desktop player.</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+
+        public static void Quit()
+        {
+            Engine.Print("application quit");
+            Engine.quitRequested = true;
+        }
     }
 
     public static class Resources
@@ -47,11 +58,21 @@ namespace UnityEngine
 
     public enum KeyCode { Escape }
 
+    public enum RuntimePlatform { Android, LinuxPlayer }
+
+    /// <summary>Java is never attached on the host.</summary>
+    public static class AndroidJNI
+    {
+        public static int AttachCurrentThread() { return 0; }
+    }
+
     /// <summary>The host sets the pointer and keys before each frame; one mouse button, one key.</summary>
     public static class Input
     {
         internal static Vector3 pointer;
         internal static bool held, pressedThisFrame, releasedThisFrame, escapeDown, escapeUp;
+
+        public static bool GetKeyUp(KeyCode key) { return escapeUp; }
     }
 
     public static class Physics
@@ -73,6 +94,8 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public string text;
+        public byte[] bytes;
+
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 }

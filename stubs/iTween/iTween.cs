@@ -1,18 +1,19 @@
 // Stand-in for the iTween tweening plug-in: each tween is a component on its target that runs in
-// scaled time, eases linearly and sends its callbacks as messages.
+// scaled time, eases linearly and sends its callbacks as messages. A tween that starts stops a
+// running one of the same kind on the same object.
 using System;
 using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
+    string kind;
     Hashtable args;
     Func<Vector3> read;
     Action<Vector3> write;
-    Func<Vector3, Hashtable, Vector3> end;
-    Vector3 from, to;
+    Func<Vector3, Func<float, Vector3>> begin;
+    Func<float, Vector3> at;
     float elapsed;
-    bool running;
 
     /// <summary>Keys match whatever their case.</summary>
     public static Hashtable Hash(params object[] pairs)
@@ -27,12 +28,37 @@ public class iTween : MonoBehaviour
     {
         bool local = args["islocal"] is bool b && b;
         Transform t = target.transform;
-        Launch(target, args, () => local ? t.localPosition : t.position, v => { if (local) t.localPosition = v; else t.position = v; }, Axes);
+        Launch(target, "move", args, () => local ? t.localPosition : t.position, v => { if (local) t.localPosition = v; else t.position = v; },
+            from => Lerp(from, Axes(args, from)));
     }
 
-    static Vector3 Axes(Vector3 start, Hashtable args)
+    /// <summary>Turns by the given number of whole turns about each axis.</summary>
+    public static void RotateBy(GameObject target, Hashtable args)
     {
-        return new Vector3(Number(args, "x", start.x), Number(args, "y", start.y), Number(args, "z", start.z));
+        Transform t = target.transform;
+        Launch(target, "rotate", args, () => t.localRotation.eulerAngles, v => t.localRotation = Quaternion.Euler(v.x, v.y, v.z),
+            from => Lerp(from, from + Axes(args, new Vector3()) * 360f));
+    }
+
+    public static void ScaleTo(GameObject target, Hashtable args)
+    {
+        Transform t = target.transform;
+        Launch(target, "scale", args, () => t.localScale, v => t.localScale = v, from => Lerp(from, Axes(args, from)));
+    }
+
+    /// <summary>Shakes the rotation by up to the given degrees, fading out, and ends where it began.</summary>
+    public static void ShakeRotation(GameObject target, Hashtable args)
+    {
+        Transform t = target.transform;
+        Launch(target, "rotate", args, () => t.localRotation.eulerAngles, v => t.localRotation = Quaternion.Euler(v.x, v.y, v.z),
+            from => p => p >= 1 ? from : from + Axes(args, new Vector3()) * ((1 - p) * (Time.frameCount % 2 == 0 ? 1 : -1)));
+    }
+
+    static Func<float, Vector3> Lerp(Vector3 from, Vector3 to) { return p => from + (to - from) * p; }
+
+    static Vector3 Axes(Hashtable args, Vector3 fallback)
+    {
+        return new Vector3(Number(args, "x", fallback.x), Number(args, "y", fallback.y), Number(args, "z", fallback.z));
     }
 
     static float Number(Hashtable args, string key, float fallback)
@@ -40,13 +66,14 @@ public class iTween : MonoBehaviour
         return args[key] == null ? fallback : Convert.ToSingle(args[key]);
     }
 
-    static void Launch(GameObject target, Hashtable args, Func<Vector3> read, Action<Vector3> write, Func<Vector3, Hashtable, Vector3> end)
+    static void Launch(GameObject target, string kind, Hashtable args, Func<Vector3> read, Action<Vector3> write, Func<Vector3, Func<float, Vector3>> begin)
     {
         iTween tween = target.AddComponent<iTween>();
+        tween.kind = kind;
         tween.args = args;
         tween.read = read;
         tween.write = write;
-        tween.end = end;
+        tween.begin = begin;
     }
 
     void Update()
@@ -54,11 +81,11 @@ public class iTween : MonoBehaviour
         float delay = Number(args, "delay", 0f), time = Number(args, "time", 1f);
         elapsed += Time.deltaTime;
         if (elapsed < delay) return;
-        if (!running)
+        if (at == null)
         {
-            running = true;
-            from = read();
-            to = end(from, args);
+            foreach (iTween other in gameObject.GetComponents<iTween>())
+                if (other != this && other.kind == kind && other.at != null) DestroyImmediate(other);
+            at = begin(read());
         }
         float phase = time <= 0 ? 1f : (elapsed - delay) / time;
         string loop = args["looptype"] as string;
@@ -66,16 +93,14 @@ public class iTween : MonoBehaviour
         {
             int cycle = (int)Math.Floor(phase);
             float p = phase - cycle;
-            write(Lerp(loop == "pingpong" && cycle % 2 == 1 ? 1 - p : p));
+            write(at(loop == "pingpong" && cycle % 2 == 1 ? 1 - p : p));
             return;
         }
-        write(Lerp(Math.Min(phase, 1f)));
+        write(at(Math.Min(phase, 1f)));
         if (phase < 1f) return;
         Destroy(this);
         Callback("oncomplete");
     }
-
-    Vector3 Lerp(float p) { return from + (to - from) * p; }
 
     void Callback(string key)
     {

@@ -7,14 +7,7 @@ public class tk2dSprite : MonoBehaviour
 {
     static readonly List<string> names = new List<string>();
 
-    [SerializeField]
-    int id = -1;
-
-    public int spriteId
-    {
-        get { return id; }
-        set { id = value; }
-    }
+    public int spriteId = -1;
 
     public int GetSpriteIdByName(string name)
     {
@@ -23,5 +16,5 @@ public class tk2dSprite : MonoBehaviour
     }
 
     /// <summary>The name of the shown sprite, for the host's look.</summary>
-    internal string spriteName { get { return id >= 0 && id < names.Count ? names[id] : null; } }
+    internal string spriteName { get { return spriteId >= 0 && spriteId < names.Count ? names[spriteId] : null; } }
 }
