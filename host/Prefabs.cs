@@ -15,6 +15,10 @@ public static class Prefabs
                 return Engine.BuildPrefab(PopUpScreen);
             case "MainMenu/Credits":
                 return Engine.BuildPrefab(() => Scenes.Sprite("Credits", "credits"));
+            case "MainMenu/PhotoBook":
+                return Engine.BuildPrefab(PhotoBook);
+            case "MainMenu/RecipeBook":
+                return Engine.BuildPrefab(RecipeBook);
             default:
                 return null;
         }
@@ -30,6 +34,7 @@ public static class Prefabs
             Engine.BuildPrefab(() => Scenes.Obj("AdsManager").AddComponent<AdsManager>().gameObject),
             Engine.BuildPrefab(() => Scenes.Obj("SocialController").AddComponent<SocialController>().gameObject),
             Engine.BuildPrefab(LanguageFiles),
+            Engine.BuildPrefab(() => Scenes.Obj("RecipeController").AddComponent<RecipeController>().gameObject),
         };
     }
 
@@ -44,6 +49,89 @@ public static class Prefabs
     public static TextAsset DataFile(string file)
     {
         return new TextAsset { name = Path.GetFileNameWithoutExtension(file), bytes = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "data", file)) };
+    }
+
+    /// <summary>
+    /// The photo book: three tabs stacked on one spot (their colliders side by side), a picture
+    /// and a selector for each category, the shared name and description, one download button,
+    /// and a gallery entry for every name the gallery knows.
+    /// </summary>
+    static GameObject PhotoBook()
+    {
+        PhotoBookController book = Scenes.Obj("PhotoBook").AddComponent<PhotoBookController>();
+        GameObject root = book.gameObject;
+        book.peopleTab = Tab("peopleTab", "OnPeopleTab", root, 0);
+        book.shopsTab = Tab("shopsTab", "OnShopsTab", root, 1);
+        book.specialTab = Tab("specialTab", "OnSpecialTab", root, 2);
+        book.peopleImage = Scenes.Sprite("peopleImage", "MCboy", root);
+        book.shopImage = Scenes.Sprite("shopImage", "shop_1", root);
+        book.specialImage = Scenes.Sprite("specialImage", "monk", root);
+        book.normalSelector = Scenes.Sprite("normalSelector", "selector", root);
+        book.shopSelector = Scenes.Sprite("shopSelector", "selector", root);
+        book.specialSelector = Scenes.Sprite("specialSelector", "selector", root);
+        book.nameText = Scenes.Text("nameText", "", root);
+        book.descriptionText = Scenes.Text("descriptionText", "", root);
+        GameObject download = Scenes.Tappable("downloadButton", root);
+        Scenes.SetSprite(download, "download-button");
+        download.AddComponent<DownloadLinkController>();
+
+        string[] normal = { "MCboy", "SGboy", "SGgirl" };
+        string[] special = { "monk", "tourist", "yakuza", "ghost", "sumo", "idol", "bodyguard", "chong", "hobo", "sis", "john", "mario" };
+        string[] shop = { "shop_1", "shop_2", "shop_3", "shop_4", "shop_5", "shop_6", "shop_7" };
+        foreach (string[] names in new[] { normal, special, shop })
+        {
+            foreach (string name in names)
+            {
+                GalleryButtonController entry = Scenes.Tappable(name, root).AddComponent<GalleryButtonController>();
+                Scenes.SetSprite(entry.gameObject, name);
+                entry.name = name;
+                entry.category = names == normal ? "normal" : names == shop ? "shop" : "special";
+                entry.detailImage = names == normal ? book.peopleImage : names == shop ? book.shopImage : book.specialImage;
+                entry.selector = names == normal ? book.normalSelector : names == shop ? book.shopSelector : book.specialSelector;
+                entry.nameText = book.nameText;
+                entry.descriptionText = book.descriptionText;
+                entry.downloadButton = download;
+            }
+        }
+        return root;
+    }
+
+    static GameObject Tab(string name, string message, GameObject book, int column)
+    {
+        GameObject tab = Scenes.Button(name, book, message, book);
+        tab.transform.localPosition = new Vector3(-300, 250, 0);
+        tab.GetComponent<BoxCollider>().center = new Vector3(column * 70, 0, 0);
+        return tab;
+    }
+
+    /// <summary>The recipe book: a button for each recipe index, sharing the dish panel and the selector.</summary>
+    static GameObject RecipeBook()
+    {
+        GameObject root = Scenes.Obj("RecipeBook");
+        GameObject selector = Scenes.Sprite("selector", "selector", root);
+        GameObject bowl = Scenes.Sprite("bowl", "bowl_large", root);
+        GameObject ramen = Scenes.Obj("ramen", root);
+        ramen.AddComponent<tk2dAnimatedSprite>();
+        GameObject overlay = Scenes.Sprite("overlay", "bowl_large_overlay", root);
+        GameObject textName = Scenes.Text("textName", "", root);
+        GameObject textDescription = Scenes.Text("textDescription", "", root);
+        for (int i = 0; i < RecipeController.NUMOFRECIPES; i++)
+        {
+            GameObject button = Scenes.Tappable("OnClick" + i, root);
+            tk2dButton tk2d = button.AddComponent<tk2dButton>();
+            tk2d.messageName = "OnClick";
+            RamenRecipeButton recipe = button.AddComponent<RamenRecipeButton>();
+            tk2d.targetObject = button;
+            recipe.index = i;
+            recipe.thumbnail = Scenes.Sprite("thumbnail", "thumbnail", button);
+            recipe.selector = selector;
+            recipe.bowl = bowl;
+            recipe.ramen = ramen;
+            recipe.overlay = overlay;
+            recipe.textName = textName;
+            recipe.textDescription = textDescription;
+        }
+        return root;
     }
 
     /// <summary>The message box: a text and three buttons, of which the code shows one, two or three.</summary>

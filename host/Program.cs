@@ -57,12 +57,25 @@ public static class Host
         return go;
     }
 
-    /// <summary>A press on the object's position in one frame and the release in the next.</summary>
+    /// <summary>Where the object is on the screen: the centre of its collider, else its position.</summary>
+    static Vector3 ScreenPoint(GameObject go)
+    {
+        BoxCollider box = go.GetComponent<BoxCollider>();
+        Vector3 p = go.transform.position;
+        if (box != null)
+        {
+            Vector3 s = go.transform.lossyScale;
+            p = new Vector3(p.x + box.center.x * s.x, p.y + box.center.y * s.y, p.z);
+        }
+        return Camera.ToScreen(p);
+    }
+
+    /// <summary>A press on the object in one frame and the release in the next.</summary>
     public static void Tap(string name)
     {
         GameObject go = Find(name);
         if (go == null) return;
-        Input.pointer = Camera.ToScreen(go.transform.position);
+        Input.pointer = ScreenPoint(go);
         Input.held = Input.pressedThisFrame = true;
         Frame();
         Input.held = false;
@@ -75,7 +88,7 @@ public static class Host
     {
         GameObject go = Find(name), target = Find(targetName);
         if (go == null || target == null) return;
-        Vector3 from = Camera.ToScreen(go.transform.position), to = Camera.ToScreen(target.transform.position);
+        Vector3 from = ScreenPoint(go), to = ScreenPoint(target);
         Input.pointer = from;
         Input.held = Input.pressedThisFrame = true;
         Frame();
@@ -121,12 +134,18 @@ public static class Host
         foreach (GameObject root in Engine.Roots()) Look(root, "  ");
     }
 
+    static string Tint(Color c)
+    {
+        if (c.r == 1 && c.g == 1 && c.b == 1 && c.a == 1) return "";
+        return string.Format(CultureInfo.InvariantCulture, " tint {0:0.##},{1:0.##},{2:0.##},{3:0.##}", c.r, c.g, c.b, c.a);
+    }
+
     static void Look(GameObject go, string indent)
     {
         if (!go.activeSelf) return;
         string line = indent + go.name;
         tk2dSprite sprite = go.GetComponent<tk2dSprite>();
-        if (sprite != null && sprite.spriteName != null) line += " [" + sprite.spriteName + "]";
+        if (sprite != null && sprite.spriteName != null) line += " [" + sprite.spriteName + Tint(sprite.color) + "]";
         tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
         if (text != null) line += " \"" + text.text.Replace("\n", "\\n") + "\"";
         Engine.Print(line);

@@ -42,6 +42,8 @@ public static class Scenes
         menu.continueButton = Labelled(Button("continueButton", target, "OnContinue", panel), "continue");
         menu.profileButton = Labelled(Button("profileButton", target, "OnProfile", panel), "profile");
         Labelled(Button("OnCredits", target, "OnCredits", panel), "credits");
+        Button("OnPhotoBook", target, "OnPhotoBook", panel);
+        Button("OnRecipeBook", target, "OnRecipeBook", panel);
         Button("OnPostFacebook", target, "OnPostFacebook", panel);
         Button("OnPostTwitter", target, "OnPostTwitter", panel);
         Button("OnCompetition", target, "OnCompetition", panel);

@@ -38,6 +38,8 @@ namespace UnityEngine
         /// <summary>The host is no device: it reports a desktop player.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
+        public static void OpenURL(string url) { Engine.Print("open url: " + url); }
+
         public static void Quit()
         {
             Engine.Print("application quit");

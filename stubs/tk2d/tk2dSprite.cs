@@ -8,6 +8,7 @@ public class tk2dSprite : MonoBehaviour
     static readonly List<string> names = new List<string>();
 
     public int spriteId = -1;
+    public Color color = Color.white;
 
     public int GetSpriteIdByName(string name)
     {
