@@ -19,6 +19,10 @@ public static class Prefabs
                 return Engine.BuildPrefab(PhotoBook);
             case "MainMenu/RecipeBook":
                 return Engine.BuildPrefab(RecipeBook);
+            case "WorldMap/ChapterSelect":
+                return Engine.BuildPrefab(ChapterSelect);
+            case "WorldMap/LevelDialog":
+                return Engine.BuildPrefab(LevelDialog);
             default:
                 return null;
         }
@@ -132,6 +136,63 @@ public static class Prefabs
             recipe.textDescription = textDescription;
         }
         return root;
+    }
+
+    /// <summary>The dialog that unlocks a city: its postcard, house, star requirement, buy and close buttons.</summary>
+    static GameObject ChapterSelect()
+    {
+        ChapterDialogController dialog = Scenes.Obj("ChapterSelect").AddComponent<ChapterDialogController>();
+        GameObject root = dialog.gameObject;
+        dialog.box = Scenes.Sprite("box", "dialog_box", root);
+        dialog.postcard = Scenes.Sprite("postcard", "postcard", dialog.box);
+        dialog.selectedHouse = Scenes.Sprite("selectedHouse", "building", dialog.box);
+        dialog.unlockText = Scenes.Text("unlockText", "", dialog.box);
+        dialog.requiredStarObj = Scenes.Sprite("requiredStarObj", "star", dialog.box);
+        dialog.requiredStarText = Scenes.Text("requiredStarText", "", dialog.requiredStarObj);
+        dialog.buyButton = Scenes.Button("buyButton", root, "OnPurchaseResto", dialog.box);
+        dialog.closeButton = Scenes.Button("closeButton", root, "OnCloseDialog", dialog.box);
+        return root;
+    }
+
+    /// <summary>
+    /// The level dialog: the city's header, the back button, ten days with their stars and the
+    /// dishes minigame. The level shop goes beside the level panel.
+    /// </summary>
+    static GameObject LevelDialog()
+    {
+        LevelDialogController dialog = Scenes.Obj("LevelDialog").AddComponent<LevelDialogController>();
+        GameObject root = dialog.gameObject;
+        LevelSelectController levels = Scenes.Obj("levelPanel", root).AddComponent<LevelSelectController>();
+        GameObject panel = dialog.levelPanel = levels.gameObject;
+        levels.dialog = root;
+        levels.house = Scenes.Sprite("house", "building", panel);
+        levels.postcard = Scenes.Sprite("postcard", "postcard", panel);
+        levels.chapterStarText = Scenes.Text("chapterStarText", "", panel);
+        levels.backButton = Scenes.Button("backButton", panel, "OnLevelDialogClose", panel);
+        for (int day = 1; day <= 10; day++)
+        {
+            GameObject button = Scenes.Button("Day" + day, null, "OnClick", panel);
+            button.GetComponent<tk2dButton>().targetObject = button;
+            Scenes.SetSprite(button, "block1");
+            LevelButton level = button.AddComponent<LevelButton>();
+            level.levelNum = day;
+            level.text = Scenes.Text("text", "Day " + day, button);
+            level.starsArray = Stars(button);
+        }
+        GameObject minigame = Scenes.Button("MinigameButton", null, "OnClick", panel);
+        minigame.GetComponent<tk2dButton>().targetObject = minigame;
+        Scenes.SetSprite(minigame, "minigame");
+        MinigameButton dishes = minigame.AddComponent<MinigameButton>();
+        dishes.text = Scenes.Text("text", "Dishes", minigame);
+        dishes.starsArray = Stars(minigame);
+        return root;
+    }
+
+    static GameObject[] Stars(GameObject parent)
+    {
+        GameObject[] stars = new GameObject[3];
+        for (int i = 0; i < 3; i++) stars[i] = Scenes.Sprite("star" + (i + 1), "star", parent);
+        return stars;
     }
 
     /// <summary>The message box: a text and three buttons, of which the code shows one, two or three.</summary>

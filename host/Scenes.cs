@@ -13,8 +13,9 @@ public static class Scenes
         Add("RCSplashScreen", SplashScreen);
         Add("RCMainMenu", MainMenu);
         Add("RCCutscene", () => { });
-        Add("RCWorldMap", () => { });
+        Add("RCWorldMap", WorldMap);
         Add("RCLoadingScreen", () => { });
+        Add("RCDishes", () => { });
     }
 
     static void Add(string name, Action build) { Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build)); }
@@ -82,6 +83,44 @@ public static class Scenes
         SetSprite(menu.musicButton, "music-on-button");
         menu.soundButton = Button("soundButton", target, "OnToggleSound");
         SetSprite(menu.soundButton, "sound-on-button");
+    }
+
+    static void WorldMap()
+    {
+        GameObject camera = MainCamera();
+        Obj("MusicController").AddComponent<MusicController>();
+        WorldMapController map = Obj("WorldMapController").AddComponent<WorldMapController>();
+        GameObject target = map.gameObject;
+        map.backgroundMap = Sprite("backgroundMap", "world_map");
+        map.cloud1 = Sprite("cloud1", "cloud");
+        map.cloud2 = Sprite("cloud2", "cloud");
+        map.backButton = Button("backButton", target, "OnBackPressed");
+        map.musicButton = Button("musicButton", target, "OnToggleMusic");
+        SetSprite(map.musicButton, "music-on-button");
+        map.soundButton = Button("soundButton", target, "OnToggleSound");
+        SetSprite(map.soundButton, "sound-on-button");
+        map.starIndicator = Sprite("starIndicator", "star");
+        map.totalStarsText = Text("totalStarsText", "", map.starIndicator);
+
+        string[] cities = { "hakodate", "kitakata", "fukuoka", "sapporo", "tokyo" };
+        for (int i = 0; i < cities.Length; i++)
+        {
+            GameObject marker = Tappable(cities[i]);
+            SetSprite(marker, "marker");
+            marker.transform.localScale = new Vector3(0.3f, 0.3f, 1f);
+            MapCityController city = marker.AddComponent<MapCityController>();
+            city.levelNum = i;
+            city.house = Sprite("house", "house_" + cities[i], marker);
+            city.titleText = Text("titleText", cities[i], marker);
+            city.arrow = Sprite("arrow", "arrow", marker);
+        }
+
+        ScrollBarController scrollBar = Sprite("scrollBar", "scroll_bar").AddComponent<ScrollBarController>();
+        scrollBar.camera = camera;
+        scrollBar.cameraMinY = 0;
+        scrollBar.cameraMaxY = 1000;
+        scrollBar.scrollbarMinY = -200;
+        scrollBar.scrollbarMaxY = 200;
     }
 
     // ---- helpers shared with Prefabs ----

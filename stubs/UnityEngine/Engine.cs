@@ -15,7 +15,7 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly List<Action> nextFrame = new List<Action>();
-        static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> coroutines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
+        static readonly List<Tuple<MonoBehaviour, IEnumerator, int>> coroutines = new List<Tuple<MonoBehaviour, IEnumerator, int>>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         static HashSet<Tuple<Collider, Collider>> touching = new HashSet<Tuple<Collider, Collider>>();
@@ -193,18 +193,34 @@ namespace UnityEngine
                 if (arg == null || p.IsInstanceOfType(arg)) args = new[] { arg ?? (p.IsValueType ? Activator.CreateInstance(p) : null) };
                 else args = new[] { Convert.ChangeType(arg, p) };
             }
+            string where = c.GetType().Name + "." + name;
             try
             {
                 object result = m.Invoke(c, args);
-                if (result is IEnumerator routine && routine.MoveNext()) coroutines.Add(new KeyValuePair<MonoBehaviour, IEnumerator>((MonoBehaviour)c, routine));
+                if (result is IEnumerator routine && Advance(routine, where)) coroutines.Add(Tuple.Create((MonoBehaviour)c, routine, Time.frameCount));
             }
             catch (TargetInvocationException e)
             {
-                Exception inner = e.InnerException;
-                Print("exception: " + inner.GetType().Name + ": " + inner.Message + " in " + c.GetType().Name + "." + name);
-                Print(inner.StackTrace);
+                Report(e.InnerException, where);
             }
             return true;
+        }
+
+        /// <summary>Runs a coroutine to its next yield; an exception is printed and ends it.</summary>
+        internal static bool Advance(IEnumerator routine, string where)
+        {
+            try { return routine.MoveNext(); }
+            catch (Exception e)
+            {
+                Report(e, where);
+                return false;
+            }
+        }
+
+        static void Report(Exception e, string where)
+        {
+            Print("exception: " + e.GetType().Name + ": " + e.Message + " in " + where);
+            Print(e.StackTrace);
         }
 
         internal static void Destroy(Object obj, float delay)
@@ -399,12 +415,15 @@ namespace UnityEngine
             if (pendingLevel != null) FinishLevelLoad();
         }
 
+        /// <summary>A script's coroutine goes on a frame after each yield, and ends with its object.</summary>
         static void RunCoroutines()
         {
-            foreach (KeyValuePair<MonoBehaviour, IEnumerator> co in coroutines.ToList())
+            foreach (Tuple<MonoBehaviour, IEnumerator, int> co in coroutines.ToList())
             {
-                if (co.Key.destroyed || !co.Key.gameObject.activeInHierarchy || !co.Value.MoveNext())
-                    coroutines.Remove(co);
+                if (co.Item3 == Time.frameCount) continue;
+                coroutines.Remove(co);
+                if (!co.Item1.destroyed && co.Item1.gameObject.activeInHierarchy && Advance(co.Item2, co.Item1.GetType().Name))
+                    coroutines.Add(Tuple.Create(co.Item1, co.Item2, Time.frameCount));
             }
         }
 

@@ -74,6 +74,8 @@ namespace UnityEngine
         internal static Vector3 pointer;
         internal static bool held, pressedThisFrame, releasedThisFrame, escapeDown, escapeUp;
 
+        public static bool GetKeyDown(KeyCode key) { return escapeDown; }
+
         public static bool GetKeyUp(KeyCode key) { return escapeUp; }
     }
 
