@@ -2,6 +2,7 @@
 // Each is built outside the scene, as a prefab asset is.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -23,6 +24,10 @@ public static class Prefabs
                 return Engine.BuildPrefab(ChapterSelect);
             case "WorldMap/LevelDialog":
                 return Engine.BuildPrefab(LevelDialog);
+            case "WorldMap/ExtraLevelDialog":
+                return Engine.BuildPrefab(ExtraLevelDialog);
+            case "Shop/Premium_Shop":
+                return Engine.BuildPrefab(PremiumShop);
             default:
                 return null;
         }
@@ -39,6 +44,7 @@ public static class Prefabs
             Engine.BuildPrefab(() => Scenes.Obj("SocialController").AddComponent<SocialController>().gameObject),
             Engine.BuildPrefab(LanguageFiles),
             Engine.BuildPrefab(() => Scenes.Obj("RecipeController").AddComponent<RecipeController>().gameObject),
+            Engine.BuildPrefab(() => Scenes.Obj("InAppManager").AddComponent<InAppManager>().gameObject),
         };
     }
 
@@ -156,7 +162,8 @@ public static class Prefabs
 
     /// <summary>
     /// The level dialog: the city's header, the back button, ten days with their stars and the
-    /// dishes minigame. The level shop goes beside the level panel.
+    /// dishes minigame. The level shop sits on the same panel, 1360 to the right, and the panel
+    /// slides from x -225 to -1585 to show it.
     /// </summary>
     static GameObject LevelDialog()
     {
@@ -164,6 +171,7 @@ public static class Prefabs
         GameObject root = dialog.gameObject;
         LevelSelectController levels = Scenes.Obj("levelPanel", root).AddComponent<LevelSelectController>();
         GameObject panel = dialog.levelPanel = levels.gameObject;
+        panel.transform.localPosition = new Vector3(-225, 0, 0);
         levels.dialog = root;
         levels.house = Scenes.Sprite("house", "building", panel);
         levels.postcard = Scenes.Sprite("postcard", "postcard", panel);
@@ -185,6 +193,92 @@ public static class Prefabs
         MinigameButton dishes = minigame.AddComponent<MinigameButton>();
         dishes.text = Scenes.Text("text", "Dishes", minigame);
         dishes.starsArray = Stars(minigame);
+        LevelShop(panel);
+        return root;
+    }
+
+    /// <summary>The upgrade shop: the button that opens it, the wealth display and a button for every item.</summary>
+    static void LevelShop(GameObject panel)
+    {
+        NormalShopButton open = Scenes.Tappable("NormalShopButton", panel).AddComponent<NormalShopButton>();
+        open.levelPanel = panel;
+        open.glow = Scenes.Sprite("glow", "shop_button_glow", open.gameObject);
+        open.sprite = Scenes.Sprite("sprite", "shop_button1", open.gameObject);
+
+        LevelShopController shop = Scenes.Obj("LevelShop", panel).AddComponent<LevelShopController>();
+        GameObject root = shop.gameObject;
+        root.transform.localPosition = new Vector3(1360, 0, 0);
+        shop.levelPanel = panel;
+        shop.selector = Scenes.Sprite("selector", "shop_selector", root);
+        shop.selectedHouse = Scenes.Sprite("selectedHouse", "building", root);
+        shop.itemName = Scenes.Text("itemName", "", root);
+        shop.itemDesc = Scenes.Text("itemDesc", "", root);
+        shop.itemPrice = Scenes.Text("itemPrice", "", root);
+        shop.diamondIcon = Scenes.Sprite("diamondIcon", "diamond", root);
+        shop.shopCamera = Scenes.Obj("shopCamera", root);
+        shop.shopCamera.AddComponent<Camera>();
+        // Named after their messages: the level panel has a backButton of its own.
+        shop.backButton = Scenes.Button("OnBackButtonPressed", root, "OnBackButtonPressed", root);
+        shop.purchaseButton = Scenes.Button("OnPurchaseButtonPress", root, "OnPurchaseButtonPress", root);
+        shop.getDiamondButton = Scenes.Button("OnGetDiamond", root, "OnGetDiamond", root);
+        WealthIndicator(root);
+        for (int category = 0; category < 5; category++)
+        {
+            for (int id = 0; id < 4; id++)
+            {
+                GameObject button = Scenes.Button("item" + category + "_" + id, null, "OnClick", root);
+                button.GetComponent<tk2dButton>().targetObject = button;
+                ShopItemButton item = button.AddComponent<ShopItemButton>();
+                item.category = category;
+                item.itemId = id;
+                item.sprite = Scenes.Sprite("sprite", "shop_box_item", button);
+                item.icon = Scenes.Sprite("icon", "shop_item", button);
+            }
+        }
+    }
+
+    /// <summary>The coins and diamonds display; its texts start as the editor shows them, "¥0" and "0".</summary>
+    static void WealthIndicator(GameObject parent)
+    {
+        WealthIndicatorController wealth = Scenes.Obj("WealthIndicator", parent).AddComponent<WealthIndicatorController>();
+        wealth.moneyText = Scenes.Text("moneyText", "¥0", wealth.gameObject);
+        wealth.diamondText = Scenes.Text("diamondText", "0", wealth.gameObject);
+    }
+
+    /// <summary>
+    /// The premium shop: the store's four products with their prices, the free diamonds, the
+    /// converter window, the processing page and the back button. Buttons are named after their
+    /// messages.
+    /// </summary>
+    static GameObject PremiumShop()
+    {
+        PremiumShopController shop = Scenes.Obj("Premium_Shop").AddComponent<PremiumShopController>();
+        GameObject root = shop.gameObject;
+        shop.rotatingLight = Scenes.Sprite("rotatingLight", "light", root);
+        string[] items = { "OnBuyCoins1", "OnBuyCoins2", "OnBuyCoins3", "OnRemoveAds", "OnRestorePurchase", "OnFacebookPress", "OnTwitterPress", "OnRatePress", "OnDailyBonusPress", "OnConvertDiamond" };
+        shop.shopItems = items.Select(message => Scenes.Button(message, root, message, root)).ToArray();
+        shop.priceTexts = Enumerable.Range(0, 4).Select(i => Scenes.Text("priceText", "0.00", shop.shopItems[i])).ToArray();
+        shop.purchasedOverlay = Scenes.Sprite("purchasedOverlay", "purchased", shop.shopItems[3]);
+        shop.backButton = Scenes.Button("OnBackButtonPress", root, "OnBackButtonPress", root);
+        shop.processingPage = Scenes.Sprite("processingPage", "processing", root);
+        shop.converterWindow = Scenes.Sprite("converterWindow", "converter", root);
+        shop.convertText = Scenes.Text("convertText", "", shop.converterWindow);
+        Scenes.Button("OnYesConvert", root, "OnYesConvert", shop.converterWindow);
+        Scenes.Button("OnNoConvert", root, "OnNoConvert", shop.converterWindow);
+        WealthIndicator(shop.converterWindow);
+        return root;
+    }
+
+    /// <summary>The airport's dialog: Singapore, New York with its price, the processing page and the close button.</summary>
+    static GameObject ExtraLevelDialog()
+    {
+        ExtraLevelController dialog = Scenes.Obj("ExtraLevelDialog").AddComponent<ExtraLevelController>();
+        GameObject root = dialog.gameObject;
+        dialog.levelSG = Scenes.Button("levelSG", root, "OnSGPress", root);
+        dialog.levelNY = Scenes.Button("levelNY", root, "OnNYPress", root);
+        dialog.levelNYprice = Scenes.Text("levelNYprice", "", dialog.levelNY);
+        dialog.closeButton = Scenes.Button("closeButton", root, "OnDialogClose", root);
+        dialog.processingPage = Scenes.Sprite("processingPage", "processing", root);
         return root;
     }
 

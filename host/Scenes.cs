@@ -43,6 +43,7 @@ public static class Scenes
         menu.continueButton = Labelled(Button("continueButton", target, "OnContinue", panel), "continue");
         menu.profileButton = Labelled(Button("profileButton", target, "OnProfile", panel), "profile");
         Labelled(Button("OnCredits", target, "OnCredits", panel), "credits");
+        Button("OnPremium", target, "OnPremium", panel);
         Button("OnPhotoBook", target, "OnPhotoBook", panel);
         Button("OnRecipeBook", target, "OnRecipeBook", panel);
         Button("OnPostFacebook", target, "OnPostFacebook", panel);
@@ -89,6 +90,7 @@ public static class Scenes
     {
         GameObject camera = MainCamera();
         Obj("MusicController").AddComponent<MusicController>();
+        Obj("ShopItemData").AddComponent<ShopItemData>();
         WorldMapController map = Obj("WorldMapController").AddComponent<WorldMapController>();
         GameObject target = map.gameObject;
         map.backgroundMap = Sprite("backgroundMap", "world_map");
@@ -114,6 +116,11 @@ public static class Scenes
             city.titleText = Text("titleText", cities[i], marker);
             city.arrow = Sprite("arrow", "arrow", marker);
         }
+
+        GameObject airport = Tappable("airport");
+        SetSprite(airport, "airport");
+        airport.transform.localScale = new Vector3(0.8f, 0.8f, 1f);
+        airport.AddComponent<AirportController>();
 
         ScrollBarController scrollBar = Sprite("scrollBar", "scroll_bar").AddComponent<ScrollBarController>();
         scrollBar.camera = camera;

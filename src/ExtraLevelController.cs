@@ -89,11 +89,12 @@ public class ExtraLevelController : MonoBehaviour {
 		{
 			AudioController.Play("button_next");
 			
-			// Chapter 5 opens free once chapter 4 is unlocked, and is marked unlocked here but not
-			// saved.
+			// Chapter 5 opens free once chapter 4 is unlocked, and is marked unlocked and its
+			// restaurant owned here but not saved.
 			if (GameData.Instance.unlockedChapters[4])
 			{
 				GameData.Instance.unlockedChapters[5] = true; 
+				GameData.Instance.purchasedResto[5] = true;
 				
 				LevelData.Instance.chapter = 5;
 				Vector3 levelLocation = new Vector3(0, 25, 100);

@@ -241,6 +241,7 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 			ES2.Save(lastDayReceivedDailyBonus, "lastDayBonus" + playerIndex);
 			ES2.Save(hasReceivedFBBonus, "hasFBBonus" + playerIndex);
 			ES2.Save(hasReceivedTwitterBonus, "hasTwitterBonus" + playerIndex);
+			ES2.Save(hasReceivedRateBonus, "hasRateBonus" + playerIndex);
 			ES2.Save(unlockedChapters, "unlockedChapters" + playerIndex);
 			ES2.Save(unlockedLevels, "unlockedLevels" + playerIndex);
 			ES2.Save(unlockedMiniGames, "unlockedMiniGames" + playerIndex);
@@ -375,6 +376,11 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 			if(ES2.Exists("hasTwitterBonus" + playerIndex))
 			{
 				this.hasReceivedTwitterBonus = ES2.Load<bool>("hasTwitterBonus" + playerIndex);
+			}
+			
+			if(ES2.Exists("hasRateBonus" + playerIndex))
+			{
+				this.hasReceivedRateBonus = ES2.Load<bool>("hasRateBonus" + playerIndex);
 			}
 			
 			if(ES2.Exists("unlockedLevels" + playerIndex))

@@ -28,7 +28,8 @@ public class NormalShopButton : MonoBehaviour
 
 	/// <summary>
 	/// Used when the map asked to open the shop directly: once the selector settles, the panel
-	/// slides in and the flag clears so it happens only once.
+	/// slides in, the shop is reported open as on a manual open, and the flag clears so it
+	/// happens only once.
 	/// </summary>
 	void OnSelectorUpdateComplete()
 	{
@@ -37,6 +38,7 @@ public class NormalShopButton : MonoBehaviour
 			// Item buttons refresh only after the slide ends, at x = -1585, the same target as a
 			// manual open.
 			iTween.MoveTo(levelPanel, iTween.Hash("x", -1585f, "time", 0.5f, "onCompleteTarget", gameObject, "onComplete", "UpdateShopItemSelection"));
+			EventsManager.OnLevelShopOpen();
 			SingletonMonoBehaviour<LevelData>.Instance.goToLevelShop = false;
 		}
 	}

@@ -328,8 +328,8 @@ public class PremiumShopController : MonoBehaviour {
 	
 	private void OnDailyBonusPress() {
 		if (!disableAllButtons) {
-			// The first claim ever grants a gem with no popup. Later claims compare DayOfYear, so
-			// the same calendar day in another year still counts as "today".
+			// The first claim ever grants a gem with no popup and records the day. Later claims
+			// compare DayOfYear, so the same calendar day in another year still counts as "today".
 			if (SingletonMonoBehaviour<GameData>.Instance.hasReceivedDailyBonus) {
 				if (SingletonMonoBehaviour<GameData>.Instance.lastDayReceivedDailyBonus != System.DateTime.Now.DayOfYear) {
 					SingletonMonoBehaviour<GameData>.Instance.AddDiamond(1);
@@ -357,6 +357,7 @@ public class PremiumShopController : MonoBehaviour {
 				}
 			} else {
 				SingletonMonoBehaviour<GameData>.Instance.AddDiamond(1);
+				SingletonMonoBehaviour<GameData>.Instance.lastDayReceivedDailyBonus = System.DateTime.Now.DayOfYear;
 			}
 			
 			SingletonMonoBehaviour<GameData>.Instance.hasReceivedDailyBonus = true;

@@ -36,6 +36,25 @@ public abstract class GameTest : IDisposable
         Run("tap OnStartGame", "wait 1");
     }
 
+    /// <summary>A saved game (not a first play) with the given coins, diamonds and open chapters.</summary>
+    protected static void SaveGame(int money = 0, int diamond = 0, int lastChapter = 0)
+    {
+        ES2.Save(false, "firstTimePlay0");
+        ES2.Save(money, "money0");
+        ES2.Save(diamond, "diamond0");
+        bool[] open = new bool[7];
+        for (int i = 0; i <= lastChapter; i++) open[i] = true;
+        ES2.Save(open, "unlockedChapters0");
+        ES2.Save(open, "purchasedResto0");
+    }
+
+    /// <summary>Continues the saved game into the world map and lets its clouds part.</summary>
+    protected void OpenMap()
+    {
+        OpenMenu();
+        Run("tap continueButton", "wait 3");
+    }
+
     protected static string Text(string name) { return GameObject.Find(name).GetComponent<tk2dTextMesh>().text; }
 
     protected static string SpriteOf(string name) { return GameObject.Find(name).GetComponent<tk2dSprite>().spriteName; }

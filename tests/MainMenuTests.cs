@@ -4,7 +4,7 @@ using Xunit;
 
 public class MainMenuTests : GameTest
 {
-    static void SaveGame(int slot, int chapter, int money, int diamond, int star)
+    static void SaveSlot(int slot, int chapter, int money, int diamond, int star)
     {
         ES2.Save(false, "firstTimePlay" + slot);
         ES2.Save(chapter, "chapter" + slot);
@@ -32,7 +32,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void AReturningPlayerIsWarnedBeforeStartingOver()
     {
-        SaveGame(0, 3, 500, 7, 12);
+        SaveSlot(0, 3, 500, 7, 12);
         OpenMenu();
         Run("tap OnNewGame", "wait 1", "tap goButton", "wait 0.1");
         Assert.Equal("Starting a new game erases this profile's progress. Continue?", Text("popupText"));
@@ -53,7 +53,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void ContinueLoadsTheSavedGameIntoTheMap()
     {
-        SaveGame(0, 1, 250, 0, 4);
+        SaveSlot(0, 1, 250, 0, 4);
         OpenMenu();
         Run("tap continueButton", "wait 0.1");
         Assert.Equal("RCWorldMap", Application.loadedLevelName);
@@ -64,7 +64,7 @@ public class MainMenuTests : GameTest
     [Fact]
     public void ProfilesShowEachSlotAndTheChosenOneIsKept()
     {
-        SaveGame(0, 2, 300, 5, 9);
+        SaveSlot(0, 2, 300, 5, 9);
         ES2.Save(0f, "musicVolume1");
         OpenMenu();
         Run("tap profileButton", "wait 1");

@@ -7,12 +7,9 @@ public class WorldMapTests : GameTest
     /// <summary>A saved game with the given stars and open chapters, continued into the map.</summary>
     void OpenMap(int stars, int lastChapter = 0)
     {
-        ES2.Save(false, "firstTimePlay0");
+        SaveGame(0, 0, lastChapter);
         ES2.Save(stars, "star0");
-        ES2.Save(Enumerable.Range(0, 7).Select(i => i <= lastChapter).ToArray(), "unlockedChapters0");
-        ES2.Save(Enumerable.Range(0, 7).Select(i => i <= lastChapter).ToArray(), "purchasedResto0");
-        OpenMenu();
-        Run("tap continueButton", "wait 3");
+        OpenMap();
         Assert.Equal("RCWorldMap", Application.loadedLevelName);
     }
 

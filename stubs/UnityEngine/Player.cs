@@ -35,6 +35,9 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 
+        /// <summary>The host is always online.</summary>
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
         /// <summary>The host is no device: it reports a desktop player.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
@@ -61,6 +64,8 @@ namespace UnityEngine
     public enum KeyCode { Escape }
 
     public enum RuntimePlatform { Android, LinuxPlayer }
+
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     /// <summary>Java is never attached on the host.</summary>
     public static class AndroidJNI
