@@ -12,10 +12,12 @@ public static class Scenes
         nextCell = 0;
         Add("RCSplashScreen", SplashScreen);
         Add("RCMainMenu", MainMenu);
-        Add("RCCutscene", () => { });
+        Add("RCCutscene", Cutscene);
         Add("RCWorldMap", WorldMap);
-        Add("RCLoadingScreen", () => { });
+        Add("RCLoadingScreen", LoadingScreen);
+        Add("RCGame", () => { });
         Add("RCDishes", () => { });
+        Add("RCEnding", Ending);
     }
 
     static void Add(string name, Action build) { Engine.scenes.Add(new System.Collections.Generic.KeyValuePair<string, Action>(name, build)); }
@@ -128,6 +130,44 @@ public static class Scenes
         scrollBar.cameraMaxY = 1000;
         scrollBar.scrollbarMinY = -200;
         scrollBar.scrollbarMaxY = 200;
+    }
+
+    /// <summary>The story: LoadXmlData with its text asset, the two characters, their names and the dialogue box.</summary>
+    static void Cutscene()
+    {
+        MainCamera();
+        Obj("MusicController").AddComponent<MusicController>();
+        Obj("LoadXmlData").AddComponent<LoadXmlData>().GameAsset = Prefabs.DataFile("Cutscene.xml");
+        CutsceneController cutscene = Obj("CutsceneController").AddComponent<CutsceneController>();
+        cutscene.background = Sprite("background", "background");
+        cutscene.character1 = Sprite("character1", "character");
+        cutscene.character2 = Sprite("character2", "character");
+        cutscene.name1 = Text("name1", "");
+        cutscene.name2 = Text("name2", "");
+        cutscene.dialogBox = Sprite("dialogBox", "dialog_box");
+        cutscene.dialogText = Text("dialogText", "", cutscene.dialogBox);
+        Button("OnSkip", cutscene.gameObject, "OnSkip");
+    }
+
+    static void LoadingScreen()
+    {
+        MainCamera();
+        Obj("MusicController").AddComponent<MusicController>();
+        LoadingScreenController loading = Obj("LoadingScreenController").AddComponent<LoadingScreenController>();
+        loading.LoadingBar = Sprite("LoadingBar", "loading_bar");
+        loading.HintText = Text("HintText", "");
+    }
+
+    /// <summary>The ending: the hero, the ending text (shown after five seconds) and the picture that takes the tap.</summary>
+    static void Ending()
+    {
+        MainCamera();
+        Obj("MusicController").AddComponent<MusicController>();
+        EndingController ending = Obj("EndingController").AddComponent<EndingController>();
+        ending.mainChar = Sprite("mainChar", "ending-main-1");
+        ending.endingText = Text("endingText", "");
+        ending.endingText.SetActive(false);
+        Button("OnImageTap", ending.gameObject, "OnImageTap");
     }
 
     // ---- helpers shared with Prefabs ----

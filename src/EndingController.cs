@@ -23,9 +23,8 @@ public class EndingController : MonoBehaviour {
 	}
 
 	void FixedUpdate() {
-		// Time.time counts from application start, so the 5 s is not measured from when this scene
-		// loaded.
-		if (Time.time > 5) {
+		// Measured from when this scene loaded.
+		if (Time.timeSinceLevelLoad > 5) {
 			canSkipEnding = true;
 			endingText.active = true;
 		}

@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly List<Action> nextFrame = new List<Action>();
+        static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         static readonly List<Tuple<MonoBehaviour, IEnumerator, int>> coroutines = new List<Tuple<MonoBehaviour, IEnumerator, int>>();
         static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
@@ -43,6 +44,7 @@ namespace UnityEngine
             timedDestroys.Clear();
             coroutines.Clear();
             nextFrame.Clear();
+            loads.Clear();
             resources.Clear();
             touching.Clear();
             pendingLevel = null;
@@ -356,6 +358,13 @@ namespace UnityEngine
             else pendingLevel = scene.Key;
         }
 
+        internal static AsyncOperation LoadLevelAsync(string name)
+        {
+            AsyncOperation load = new AsyncOperation { level = name };
+            loads.Add(load);
+            return load;
+        }
+
         static void FinishLevelLoad()
         {
             string name = pendingLevel;
@@ -364,6 +373,7 @@ namespace UnityEngine
             foreach (GameObject go in Roots().Where(go => !go.persistent)) DestroyNow(go);
             List<GameObject> survivors = Roots();
             levelName = name;
+            Time.levelLoadTime = Time.time;
             int before = objects.Count;
             deferring++;
             try { scenes.First(s => s.Key == name).Value(); }
@@ -412,6 +422,13 @@ namespace UnityEngine
             }
             foreach (Object obj in pendingDestroys.ToList()) DestroyNow(obj);
             pendingDestroys.Clear();
+            foreach (AsyncOperation load in loads.ToList())
+            {
+                load.frames++;
+                if (!load.isDone) continue;
+                loads.Remove(load);
+                RequestLevel(load.level);
+            }
             if (pendingLevel != null) FinishLevelLoad();
         }
 
@@ -420,7 +437,7 @@ namespace UnityEngine
         {
             foreach (Tuple<MonoBehaviour, IEnumerator, int> co in coroutines.ToList())
             {
-                if (co.Item3 == Time.frameCount) continue;
+                if (co.Item3 == Time.frameCount || (co.Item2.Current is AsyncOperation load && !load.isDone)) continue;
                 coroutines.Remove(co);
                 if (!co.Item1.destroyed && co.Item1.gameObject.activeInHierarchy && Advance(co.Item2, co.Item1.GetType().Name))
                     coroutines.Add(Tuple.Create(co.Item1, co.Item2, Time.frameCount));

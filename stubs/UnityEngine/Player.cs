@@ -11,6 +11,10 @@ namespace UnityEngine
 
         public static float time { get; internal set; }
 
+        internal static float levelLoadTime;
+
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+
         internal static int frameCount;
 
         internal static float deltaTime { get { return frameLength * scale; } }
@@ -34,6 +38,11 @@ namespace UnityEngine
         public static string loadedLevelName { get { return Engine.levelName; } }
 
         public static void LoadLevel(string name) { Engine.RequestLevel(name); }
+
+        /// <summary>The load takes a second of frames, whatever the time scale; then the level loads as LoadLevel does.</summary>
+        public static AsyncOperation LoadLevelAsync(string name) { return Engine.LoadLevelAsync(name); }
+
+        public static ThreadPriority backgroundLoadingPriority { get; set; }
 
         /// <summary>The host is always online.</summary>
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -62,6 +71,18 @@ namespace UnityEngine
     }
 
     public enum KeyCode { Escape }
+
+    public enum ThreadPriority { Low, BelowNormal, Normal, High }
+
+    public class AsyncOperation
+    {
+        internal string level;
+        internal int frames;
+
+        public float progress { get { return Mathf.Clamp01(frames / (1f / Time.frameLength)); } }
+
+        public bool isDone { get { return progress >= 1f; } }
+    }
 
     public enum RuntimePlatform { Android, LinuxPlayer }
 

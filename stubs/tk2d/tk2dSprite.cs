@@ -9,6 +9,7 @@ public class tk2dSprite : MonoBehaviour
 
     public int spriteId = -1;
     public Color color = Color.white;
+    public Vector3 scale = new Vector3(1, 1, 1);
 
     public int GetSpriteIdByName(string name)
     {
