@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public static class Prefabs
+public static partial class Prefabs
 {
     public static Object Build(string path)
     {
