@@ -28,7 +28,41 @@ public static partial class Prefabs
                 return Engine.BuildPrefab(ExtraLevelDialog);
             case "Shop/Premium_Shop":
                 return Engine.BuildPrefab(PremiumShop);
+            case "Customers/Customer":
+                return Engine.BuildPrefab(CustomerSeat);
+            case "Customers/Woman":
+            case "Customers/Girl":
+            case "Customers/Boy":
+            case "Customers/Grampa":
+            case "Customers/Granma":
+            case "Customers/Man":
+            case "Customers/Mario":
+            case "Customers/John":
+            case "Customers/Sis":
+            case "Customers/Tourist":
+            case "Customers/GirlSG":
+            case "Customers/BoySG":
+                return Engine.BuildPrefab(() => NormalCustomer(path.Substring("Customers/".Length)));
+            case "Thumb/OrderThumb":
+                return Engine.BuildPrefab(OrderThumb);
+            case "UI/GoldGain":
+            case "UI/SilverGain":
+            case "UI/CopperGain":
+                return Engine.BuildPrefab(() => Gain(path.Substring("UI/".Length)));
+            case "UI/Cross":
+                return Engine.BuildPrefab(Cross);
+            case "UI/Newspaper":
+                return Engine.BuildPrefab(Newspaper);
+            case "Shop/powerup":
+                return Engine.BuildPrefab(Powerup);
+            case "Bowls/Bowl":
+                return Engine.BuildPrefab(Bowl);
+            case "UI/LoadingBar":
+                return Engine.BuildPrefab(LoadingBar);
+            case "UI/SummaryScreen":
+                return Engine.BuildPrefab(() => Scenes.Obj("SummaryScreen"));
             default:
+                if (path.StartsWith("Ingredients/")) return Engine.BuildPrefab(() => Ingredient(path.Substring("Ingredients/".Length)));
                 return null;
         }
     }
@@ -45,6 +79,7 @@ public static partial class Prefabs
             Engine.BuildPrefab(LanguageFiles),
             Engine.BuildPrefab(() => Scenes.Obj("RecipeController").AddComponent<RecipeController>().gameObject),
             Engine.BuildPrefab(() => Scenes.Obj("InAppManager").AddComponent<InAppManager>().gameObject),
+            Engine.BuildPrefab(() => Scenes.Obj("CustomerData").AddComponent<CustomerData>().gameObject),
         };
     }
 
@@ -238,7 +273,7 @@ public static partial class Prefabs
     }
 
     /// <summary>The coins and diamonds display; its texts start as the editor shows them, "¥0" and "0".</summary>
-    static void WealthIndicator(GameObject parent)
+    public static void WealthIndicator(GameObject parent)
     {
         WealthIndicatorController wealth = Scenes.Obj("WealthIndicator", parent).AddComponent<WealthIndicatorController>();
         wealth.moneyText = Scenes.Text("moneyText", "¥0", wealth.gameObject);

@@ -83,7 +83,10 @@ public static class Host
         Frame();
     }
 
-    /// <summary>A press on one object, a move over a few frames onto the other, the release, and one frame more.</summary>
+    /// <summary>
+    /// A press on one object, a move over a few frames onto the other, the release, and a fifth of
+    /// a second for the drop to settle, as a hand takes before its next move.
+    /// </summary>
     public static void Drag(string name, string targetName)
     {
         GameObject go = Find(name), target = Find(targetName);
@@ -91,6 +94,9 @@ public static class Host
         Vector3 from = ScreenPoint(go), to = ScreenPoint(target);
         Input.pointer = from;
         Input.held = Input.pressedThisFrame = true;
+        Frame();
+        // The drag is seen to start a step away from the press, still over the object.
+        Input.pointer = from + (to - from) * (2f / Mathf.Max(2f, Vector3.Distance(from, to)));
         Frame();
         for (int i = 1; i <= DragFrames; i++)
         {
@@ -100,7 +106,7 @@ public static class Host
         Input.held = false;
         Input.releasedThisFrame = true;
         Frame();
-        Frame();
+        Wait(0.2f);
     }
 
     const int DragFrames = 5;

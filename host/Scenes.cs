@@ -15,7 +15,7 @@ public static partial class Scenes
         Add("RCCutscene", Cutscene);
         Add("RCWorldMap", WorldMap);
         Add("RCLoadingScreen", LoadingScreen);
-        Add("RCGame", () => { });
+        Add("RCGame", Game);
         Add("RCDishes", () => { });
         Add("RCEnding", Ending);
     }
@@ -217,16 +217,26 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A tappable object with a collider, placed in a cell of its own so that no other collider
-    /// covers its centre; z 100 in a scene, its parent's depth in a prefab.
+    /// A tappable object with a collider, placed in a cell of its own, right of the screen where
+    /// the play happens, so that no other collider covers its centre; z 100 in a scene, its
+    /// parent's depth in a prefab. Objects that meet others in play are placed by their builder.
     /// </summary>
     public static GameObject Tappable(string name, GameObject parent = null)
     {
         GameObject go = Obj(name, parent);
         int cell = nextCell++;
         float z = parent == null ? 100 : parent.transform.position.z;
-        go.transform.position = new Vector3(-430 + cell % 10 * 95, 290 - cell / 10 * 60, z);
+        go.transform.position = new Vector3(3000 + cell % 10 * 95, 290 - cell / 10 * 60, z);
         go.AddComponent<BoxCollider>().size = new Vector3(30, 30, 1);
+        return go;
+    }
+
+    /// <summary>Puts an object at a world position with a collider of the given size.</summary>
+    public static GameObject Place(GameObject go, float x, float y, float z, float width = 40, float height = 40)
+    {
+        go.transform.position = new Vector3(x, y, z);
+        BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
+        box.size = new Vector3(width, height, 1);
         return go;
     }
 

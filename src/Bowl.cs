@@ -20,7 +20,7 @@ public class Bowl : MonoBehaviour
 	/// One character per ingredient index; each drop increments that character, so adding the same
 	/// ingredient twice gives "1" becoming "2" and can fail to match any recipe.
 	/// </summary>
-	public string ramenOrder = "0000000000000";
+	public string ramenOrder = "000000000000000";
 	public string size;
 	public int ramenOwnerCode, recipeIndex;
 	public string spriteName;

@@ -202,9 +202,10 @@ public class LevelController : SingletonMonoBehaviour<LevelController>, ITFSMCli
             
             GameObject summaryScreen = Resources.Load("UI/SummaryScreen") as GameObject;
             Vector3 newPos = new Vector3(2415f, 375f, 50f);
-            Instantiate ( summaryScreen, 
+            // Kept in the field that OnPause checks, so the pause screen cannot open over it.
+            theObj.summaryScreen = Instantiate ( summaryScreen, 
                           newPos, 
-                          theObj.gameObject.transform.rotation );
+                          theObj.gameObject.transform.rotation ) as GameObject;
             
             //Stop Time
             Time.timeScale = 0;

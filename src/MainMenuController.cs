@@ -40,6 +40,9 @@ public class MainMenuController : MonoBehaviour
 	
 	void Start()
 	{
+		// Back at the menu any competition run is over, so the next day is a normal one.
+		SingletonMonoBehaviour<LevelData>.Instance.isCompetition = false;
+		
 		// Continue is hidden when the current profile has no game in progress.
 		if (SingletonMonoBehaviour<GameData>.Instance.isPlayingFirstTime)
 		{

@@ -184,6 +184,12 @@ namespace UnityEngine
             return new Vector3(position.x - Screen.width / 2, position.y - Screen.height / 2, position.z);
         }
 
+        public Vector3 WorldToScreenPoint(Vector3 position) { return ToScreen(position); }
+
+        /// <summary>The part of the screen the camera draws into, kept for whoever reads it; the mapping stays fixed.</summary>
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public float orthographicSize = 320;
+
         internal static Vector3 ToScreen(Vector3 position)
         {
             return new Vector3(position.x + Screen.width / 2, position.y + Screen.height / 2, position.z);

@@ -27,6 +27,8 @@ namespace UnityEngine
 
         public Transform transform { get { return ownTransform; } }
 
+        public GameObject gameObject { get { return this; } }
+
         public bool activeSelf { get { return activeSelfFlag; } }
 
         public bool activeInHierarchy

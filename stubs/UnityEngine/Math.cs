@@ -64,6 +64,21 @@ namespace UnityEngine
         public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
     }
 
+    public struct Rect
+    {
+        public float x, y, width, height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+        public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
+
+        public static bool operator !=(Rect a, Rect b) { return !(a == b); }
+
+        public override bool Equals(object o) { return o is Rect r && this == r; }
+
+        public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ width.GetHashCode() ^ height.GetHashCode(); }
+    }
+
     public struct Ray
     {
         public Vector3 origin, direction;
@@ -87,6 +102,8 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
         public static int Min(int a, int b) { return Math.Min(a, b); }
+
+        public static float Max(float a, float b) { return Math.Max(a, b); }
 
         public static float Abs(float f) { return Math.Abs(f); }
 

@@ -1,6 +1,7 @@
 // Stand-in for the iTween tweening plug-in: each tween is a component on its target that runs in
-// scaled time, eases linearly and sends its callbacks as messages. A tween that starts stops a
-// running one of the same kind on the same object.
+// scaled time, eases linearly and sends its callbacks as messages. A MoveTo, ScaleTo or rotation
+// that starts stops a running one of the same kind on the same object; MoveBy (which callers also
+// use as a timer) and ValueTo never stop another.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -30,6 +31,23 @@ public class iTween : MonoBehaviour
         Transform t = target.transform;
         Launch(target, "move", args, () => local ? t.localPosition : t.position, v => { if (local) t.localPosition = v; else t.position = v; },
             from => Lerp(from, Axes(args, from)));
+    }
+
+    /// <summary>Moves by x, y and z from where the object is when the tween starts.</summary>
+    public static void MoveBy(GameObject target, Hashtable args)
+    {
+        Transform t = target.transform;
+        Launch(target, null, args, () => t.position, v => t.position = v, from => Lerp(from, from + Axes(args, new Vector3())));
+    }
+
+    /// <summary>Sends onupdate the value running from "from" to "to", to onupdatetarget or the target.</summary>
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        GameObject receiver = args["onupdatetarget"] as GameObject ?? target;
+        string method = args["onupdate"] as string;
+        Launch(target, null, args, () => new Vector3(Number(args, "from", 0), 0, 0),
+            v => { if (method != null) receiver.SendMessage(method, v.x, SendMessageOptions.DontRequireReceiver); },
+            from => Lerp(from, new Vector3(Number(args, "to", 0), 0, 0)));
     }
 
     /// <summary>Turns by the given number of whole turns about each axis.</summary>
@@ -84,7 +102,7 @@ public class iTween : MonoBehaviour
         if (at == null)
         {
             foreach (iTween other in gameObject.GetComponents<iTween>())
-                if (other != this && other.kind == kind && other.at != null) DestroyImmediate(other);
+                if (kind != null && other != this && other.kind == kind && other.at != null) DestroyImmediate(other);
             at = begin(read());
         }
         float phase = time <= 0 ? 1f : (elapsed - delay) / time;
