@@ -57,6 +57,8 @@ public static partial class Prefabs
                 return Engine.BuildPrefab(Powerup);
             case "Bowls/Bowl":
                 return Engine.BuildPrefab(Bowl);
+            case "Drinks/Drinks":
+                return Engine.BuildPrefab(Drink);
             case "UI/LoadingBar":
                 return Engine.BuildPrefab(LoadingBar);
             case "UI/SummaryScreen":

@@ -50,10 +50,14 @@ public static class Host
         return !Engine.quitRequested;
     }
 
+    /// <summary>The active object of that name; NAME#N is the N-th of several, in the order they were made.</summary>
     static GameObject Find(string name)
     {
-        GameObject go = Engine.Active().FirstOrDefault(o => o.name == name);
-        if (go == null) Engine.Print("no active object named " + name);
+        int hash = name.LastIndexOf('#'), n = 1;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+        else n = 1;
+        GameObject go = Engine.Active().Where(o => o.name == name).Skip(n - 1).FirstOrDefault();
+        if (go == null) Engine.Print("no active object named " + name + (n > 1 ? " #" + n : ""));
         return go;
     }
 
@@ -74,7 +78,11 @@ public static class Host
     public static void Tap(string name)
     {
         GameObject go = Find(name);
-        if (go == null) return;
+        if (go != null) Tap(go);
+    }
+
+    public static void Tap(GameObject go)
+    {
         Input.pointer = ScreenPoint(go);
         Input.held = Input.pressedThisFrame = true;
         Frame();
@@ -90,7 +98,11 @@ public static class Host
     public static void Drag(string name, string targetName)
     {
         GameObject go = Find(name), target = Find(targetName);
-        if (go == null || target == null) return;
+        if (go != null && target != null) Drag(go, target);
+    }
+
+    public static void Drag(GameObject go, GameObject target)
+    {
         Vector3 from = ScreenPoint(go), to = ScreenPoint(target);
         Input.pointer = from;
         Input.held = Input.pressedThisFrame = true;

@@ -73,6 +73,36 @@ public static partial class Scenes
 
         Obj("CustomerSpawner").AddComponent<CustomerSpawner>();
         Kitchen(level);
+        Drinks();
+    }
+
+    /// <summary>
+    /// The drink tray with its six drink slots, and the green tea on the counter, which needs no
+    /// tray.
+    /// </summary>
+    static void Drinks()
+    {
+        DrinkController drinks = Sprite("drinkTray", "tray").AddComponent<DrinkController>();
+        GameObject tray = drinks.gameObject;
+        tray.transform.localPosition = new Vector3(0, -485, 200);
+        drinks.trayText = Text("trayText", "", Button("OnDrinkButtonPress", tray, "OnDrinkButtonPress", tray));
+        for (int slot = 1; slot <= 6; slot++)
+        {
+            DrinkSlots drink = Place(Obj("drink" + slot, tray), -300 + slot * 90, -445, 195).AddComponent<DrinkSlots>();
+            drink.slotNumber = slot;
+            drink.productImage = Sprite("productImage", "drink", drink.gameObject);
+            drink.quantityLabel = Text("quantityLabel", "0", drink.gameObject);
+            drink.queueQuantityLabel = Text("queueQuantityLabel", "0", drink.gameObject);
+            drink.Lid = Sprite("Lid", "drink_lid", drink.gameObject);
+            drink.Lid.SetActive(false);
+        }
+
+        GameObject tea = Place(Obj("ocha"), 350, -200, 150);
+        tea.tag = "Ocha";
+        Ocha ocha = tea.AddComponent<Ocha>();
+        ocha.slotNumber = 0;
+        ocha.productImage = Sprite("productImage", "drink", tea);
+        ocha.quantityLabel = Text("quantityLabel", "3", tea);
     }
 
     /// <summary>
@@ -235,6 +265,15 @@ public static partial class Prefabs
         root.tag = "Ingredient";
         root.AddComponent<BoxCollider>().isTrigger = true;
         root.AddComponent<Ingredients>().ingredientName = name;
+        return root;
+    }
+
+    /// <summary>A drink taken from its slot, which the guest under it receives.</summary>
+    static GameObject Drink()
+    {
+        GameObject root = Scenes.Sprite("Drinks", "drink");
+        root.AddComponent<BoxCollider>().isTrigger = true;
+        root.AddComponent<Drink>();
         return root;
     }
 

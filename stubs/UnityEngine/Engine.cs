@@ -384,6 +384,9 @@ namespace UnityEngine
                 go.SendMessage("OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
         }
 
+        /// <summary>An earlier script of the same pass may have switched this one off.</summary>
+        static bool StillRunning(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.gameObject.activeInHierarchy; }
+
         static List<MonoBehaviour> Running()
         {
             return Active().SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(mb => mb.enabledFlag && mb.awoken).ToList();
@@ -397,7 +400,7 @@ namespace UnityEngine
             while (fixedTime + Time.frameLength <= Time.time)
             {
                 fixedTime += Time.frameLength;
-                foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) Call(mb, "FixedUpdate", null);
+                foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) if (StillRunning(mb)) Call(mb, "FixedUpdate", null);
                 Triggers();
             }
             foreach (Action answer in nextFrame.ToList())
@@ -408,13 +411,14 @@ namespace UnityEngine
             if (beforeUpdate != null) beforeUpdate();
             foreach (MonoBehaviour mb in Running().Where(mb => !mb.started))
             {
+                if (!StillRunning(mb)) continue;
                 mb.started = true;
                 Call(mb, "Start", null);
             }
-            foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) Call(mb, "Update", null);
+            foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) if (StillRunning(mb)) Call(mb, "Update", null);
             RunCoroutines();
             if (afterUpdate != null) afterUpdate();
-            foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) Call(mb, "LateUpdate", null);
+            foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) if (StillRunning(mb)) Call(mb, "LateUpdate", null);
             foreach (KeyValuePair<Object, float> due in timedDestroys.Where(d => d.Value <= Time.time).ToList())
             {
                 timedDestroys.Remove(due);
