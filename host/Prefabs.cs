@@ -28,6 +28,8 @@ public static partial class Prefabs
                 return Engine.BuildPrefab(ExtraLevelDialog);
             case "Shop/Premium_Shop":
                 return Engine.BuildPrefab(PremiumShop);
+            case "Dishes/CleanBowl":
+                return Engine.BuildPrefab(CleanBowl);
             default:
                 return null;
         }

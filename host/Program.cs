@@ -32,6 +32,9 @@ public static class Host
             case "drag" when words.Length == 3:
                 Drag(words[1], words[2]);
                 break;
+            case "scrub" when words.Length == 3 && int.TryParse(words[2], out int strokes):
+                Scrub(words[1], strokes);
+                break;
             case "back":
                 Back();
                 break;
@@ -104,6 +107,28 @@ public static class Host
     }
 
     const int DragFrames = 5;
+
+    /// <summary>A press on the object, the pointer moved back and forth across it once a frame, the release, and one frame more.</summary>
+    public static void Scrub(string name, int strokes)
+    {
+        GameObject go = Find(name);
+        if (go == null) return;
+        Vector3 centre = ScreenPoint(go);
+        Input.pointer = centre;
+        Input.held = Input.pressedThisFrame = true;
+        Frame();
+        for (int i = 0; i < strokes; i++)
+        {
+            Input.pointer = centre + new Vector3(i % 2 == 0 ? ScrubReach : -ScrubReach, 0, 0);
+            Frame();
+        }
+        Input.held = false;
+        Input.releasedThisFrame = true;
+        Frame();
+        Frame();
+    }
+
+    const float ScrubReach = 10;
 
     /// <summary>The device back key: down in one frame, up in the next.</summary>
     public static void Back()

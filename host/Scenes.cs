@@ -16,7 +16,7 @@ public static partial class Scenes
         Add("RCWorldMap", WorldMap);
         Add("RCLoadingScreen", LoadingScreen);
         Add("RCGame", () => { });
-        Add("RCDishes", () => { });
+        Add("RCDishes", Dishes);
         Add("RCEnding", Ending);
     }
 

@@ -74,9 +74,9 @@ public class DishesSummaryScreen : MonoBehaviour
 		score2.GetComponent<tk2dTextMesh>().text = SingletonMonoBehaviour<DishesController>.Instance.cleanBowlNum.ToString();
 		score2.GetComponent<tk2dTextMesh>().Commit();
 
-        // Thresholds are strict. With goalScore 3000, a score of 3000 gives 2 stars, 2001 gives 2,
-        // 2000 gives 1 and 1000 gives 0.
-        if (SingletonMonoBehaviour<DishesController>.Instance.score > goalScore)
+        // The goal itself earns 3 stars, as the bar shows; the lower thresholds are strict. With
+        // goalScore 3000, a score of 3000 gives 3 stars, 2001 gives 2, 2000 gives 1 and 1000 gives 0.
+        if (SingletonMonoBehaviour<DishesController>.Instance.score >= goalScore)
         {
             totalStars = 3;
         }

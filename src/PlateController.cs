@@ -110,6 +110,7 @@ public class PlateController : MonoBehaviour {
 	public void ResetPlate() {
 		isSponged = false;
 		isWatered = false;
+		isFinished = false;
 		dirtiness = dirtinessStart;
 		dirtinessPhase = 3;
 		// The upper bound of Random.Range is exclusive for ints, so this picks 0, 1, or 2 and the

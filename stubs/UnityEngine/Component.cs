@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's components: Component, Transform, Behaviour, MonoBehaviour,
-// colliders and the camera. Rotation is kept as Euler angles and does not turn child positions.
+// colliders, renderers and the camera. Rotation is kept as Euler angles and does not turn child
+// positions.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -156,6 +157,17 @@ namespace UnityEngine
             box.Bounds(out float bMinX, out float bMinY, out float bMaxX, out float bMaxY);
             return aMinX < bMaxX && bMinX < aMaxX && aMinY < bMaxY && bMinY < aMaxY;
         }
+    }
+
+    /// <summary>Renderers draw nothing here; they only keep whether they would draw.</summary>
+    public class MeshRenderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class TrailRenderer : Component
+    {
+        public bool enabled = true;
     }
 
     /// <summary>

@@ -103,6 +103,16 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return escapeDown; }
 
         public static bool GetKeyUp(KeyCode key) { return escapeUp; }
+
+        /// <summary>Where the pointer is, in screen pixels.</summary>
+        public static Vector3 mousePosition { get { return pointer; } }
+
+        /// <summary>The one button ("Fire1") is the pointer's: held, pressed or released in this frame.</summary>
+        public static bool GetButton(string name) { return held; }
+
+        public static bool GetButtonDown(string name) { return pressedThisFrame; }
+
+        public static bool GetButtonUp(string name) { return releasedThisFrame; }
     }
 
     public static class Physics
