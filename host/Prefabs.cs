@@ -63,6 +63,8 @@ public static partial class Prefabs
                 return Engine.BuildPrefab(LoadingBar);
             case "UI/SummaryScreen":
                 return Engine.BuildPrefab(() => Scenes.Obj("SummaryScreen"));
+            case "Dishes/CleanBowl":
+                return Engine.BuildPrefab(CleanBowl);
             default:
                 if (path.StartsWith("Ingredients/")) return Engine.BuildPrefab(() => Ingredient(path.Substring("Ingredients/".Length)));
                 return null;

@@ -84,7 +84,7 @@ public class StoryTests : GameTest
         Assert.Null(GameObject.Find("endingText"));
 
         Run("wait 1.5");
-        Assert.Equal("Your ramen chain spans the world. Thank you for playing!", Text("endingText"));
+        Assert.Equal("Your ramen shops span the world. Thank you for playing!", Text("endingText"));
         Run("tap OnImageTap", "wait 0.1");
         Assert.Equal("RCWorldMap", Application.loadedLevelName);
     }
