@@ -384,6 +384,17 @@ namespace UnityEngine
                 go.SendMessage("OnLevelWasLoaded", index, SendMessageOptions.DontRequireReceiver);
         }
 
+        /// <summary>Start for scripts made since the last pass, before their first physics step or Update.</summary>
+        static void StartNew()
+        {
+            foreach (MonoBehaviour mb in Running().Where(mb => !mb.started))
+            {
+                if (!StillRunning(mb)) continue;
+                mb.started = true;
+                Call(mb, "Start", null);
+            }
+        }
+
         /// <summary>An earlier script of the same pass may have switched this one off.</summary>
         static bool StillRunning(MonoBehaviour mb) { return !mb.destroyed && mb.enabledFlag && mb.gameObject.activeInHierarchy; }
 
@@ -392,11 +403,12 @@ namespace UnityEngine
             return Active().SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(mb => mb.enabledFlag && mb.awoken).ToList();
         }
 
-        /// <summary>One frame: fixed steps with physics, Start, Update, coroutines, LateUpdate, then destroys and a level load.</summary>
+        /// <summary>One frame: Start, fixed steps with physics, the plug-ins' input, Start, Update, coroutines, LateUpdate, then destroys and a level load.</summary>
         public static void Step()
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
+            StartNew();
             while (fixedTime + Time.frameLength <= Time.time)
             {
                 fixedTime += Time.frameLength;
@@ -409,12 +421,7 @@ namespace UnityEngine
                 answer();
             }
             if (beforeUpdate != null) beforeUpdate();
-            foreach (MonoBehaviour mb in Running().Where(mb => !mb.started))
-            {
-                if (!StillRunning(mb)) continue;
-                mb.started = true;
-                Call(mb, "Start", null);
-            }
+            StartNew();
             foreach (MonoBehaviour mb in Running().Where(mb => mb.started)) if (StillRunning(mb)) Call(mb, "Update", null);
             RunCoroutines();
             if (afterUpdate != null) afterUpdate();
