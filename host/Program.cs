@@ -38,6 +38,9 @@ public static class Host
             case "back":
                 Back();
                 break;
+            case "background":
+                Background();
+                break;
             case "wait" when words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                 Wait(seconds);
                 break;
@@ -147,6 +150,15 @@ public static class Host
     }
 
     const float ScrubReach = 10;
+
+    /// <summary>The game sent to the background and brought back: OnApplicationPause true, then false, to every object.</summary>
+    public static void Background()
+    {
+        foreach (GameObject go in Engine.Active()) go.SendMessage("OnApplicationPause", true, SendMessageOptions.DontRequireReceiver);
+        Frame();
+        foreach (GameObject go in Engine.Active()) go.SendMessage("OnApplicationPause", false, SendMessageOptions.DontRequireReceiver);
+        Frame();
+    }
 
     /// <summary>The device back key: down in one frame, up in the next.</summary>
     public static void Back()

@@ -15,7 +15,7 @@ public static partial class Scenes
         GameObject ui = Obj("UICamera");
         ui.tag = "UICamera";
         ui.AddComponent<Camera>();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         DishesController dishes = Obj("DishesController").AddComponent<DishesController>();
         GameObject target = dishes.gameObject;
         dishes.objCamera = camera;

@@ -10,7 +10,7 @@ public static partial class Scenes
         GameObject uiCamera = Obj("UICamera");
         uiCamera.tag = "UICamera";
         uiCamera.AddComponent<Camera>();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
 
         LevelController level = Obj("LevelController").AddComponent<LevelController>();
         GameObject target = level.gameObject;

@@ -26,7 +26,7 @@ public static partial class Scenes
     {
         MainCamera();
         Obj("Essentials").AddComponent<Essentials>().objectsToLoad = Prefabs.Persistent();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         SplashScreenController splash = Obj("SplashScreenController").AddComponent<SplashScreenController>();
         splash.logo = Sprite("logo", "logo");
         Button("OnStartGame", splash.gameObject, "OnStartGame");
@@ -35,7 +35,7 @@ public static partial class Scenes
     static void MainMenu()
     {
         MainCamera();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         MainMenuController menu = Obj("MainMenuController").AddComponent<MainMenuController>();
         GameObject target = menu.gameObject;
 
@@ -52,6 +52,7 @@ public static partial class Scenes
         Button("OnPostTwitter", target, "OnPostTwitter", panel);
         Button("OnCompetition", target, "OnCompetition", panel);
         Button("OnCompetitionTutorial", target, "OnCompetitionTutorial", panel);
+        Button("OnMoreGames", SingletonMonoBehaviour<AdsManager>.Instance.gameObject, "OnMoreGames", panel);
         menu.windmill = Button("windmill", target, "OnWindmillPress", panel);
         menu.antenna = Button("antenna", target, "OnAntennaPress", panel);
         menu.rotatingLight = Sprite("rotatingLight", "light", panel);
@@ -91,7 +92,7 @@ public static partial class Scenes
     static void WorldMap()
     {
         GameObject camera = MainCamera();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         Obj("ShopItemData").AddComponent<ShopItemData>();
         WorldMapController map = Obj("WorldMapController").AddComponent<WorldMapController>();
         GameObject target = map.gameObject;
@@ -136,7 +137,7 @@ public static partial class Scenes
     static void Cutscene()
     {
         MainCamera();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         Obj("LoadXmlData").AddComponent<LoadXmlData>().GameAsset = Prefabs.DataFile("Cutscene.xml");
         CutsceneController cutscene = Obj("CutsceneController").AddComponent<CutsceneController>();
         cutscene.background = Sprite("background", "background");
@@ -152,7 +153,7 @@ public static partial class Scenes
     static void LoadingScreen()
     {
         MainCamera();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         LoadingScreenController loading = Obj("LoadingScreenController").AddComponent<LoadingScreenController>();
         loading.LoadingBar = Sprite("LoadingBar", "loading_bar");
         loading.HintText = Text("HintText", "");
@@ -162,7 +163,7 @@ public static partial class Scenes
     static void Ending()
     {
         MainCamera();
-        Obj("MusicController").AddComponent<MusicController>();
+        SceneServices();
         EndingController ending = Obj("EndingController").AddComponent<EndingController>();
         ending.mainChar = Sprite("mainChar", "ending-main-1");
         ending.endingText = Text("endingText", "");
@@ -171,6 +172,13 @@ public static partial class Scenes
     }
 
     // ---- helpers shared with Prefabs ----
+
+    /// <summary>What every scene has: its music, and the analytics that time the scene.</summary>
+    public static void SceneServices()
+    {
+        Obj("MusicController").AddComponent<MusicController>();
+        Obj("AnalyticsManager").AddComponent<AnalyticsManager>();
+    }
 
     static int nextCell;
 

@@ -36,7 +36,8 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
     #region Init
     public void DisplayAds()
     {
-
+        // Shows the interstitial cached at Start.
+        Chartboost.showInterstitial();
     }
     #endregion
 

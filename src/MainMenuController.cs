@@ -459,9 +459,8 @@ public class MainMenuController : MonoBehaviour
 	
 	void PerformNewGame()
 	{
-		// Reports the gender stored before this run; the new choice is written to charGender only
-		// afterwards.
-		EventsManager.OnAnalyticsCheckCharacterGender(SingletonMonoBehaviour<GameData>.Instance.charGender);
+		// Reports the gender chosen for this run.
+		EventsManager.OnAnalyticsCheckCharacterGender(mainCharGender);
 		// First-time players start at chapter 0, level 1, index 0 and see the cutscene; others go
 		// straight to the world map. Both paths reset data and save with isPlayingFirstTime false,
 		// so the cutscene shows once per profile.

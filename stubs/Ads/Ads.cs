@@ -13,6 +13,8 @@ public static class Chartboost
 
     public static void cacheInterstitial() { Engine.Print("chartboost: cache interstitial"); }
 
+    public static void showInterstitial() { Engine.Print("chartboost: show interstitial"); }
+
     public static void showMoreApps() { Engine.Print("chartboost: show more apps"); }
 }
 
