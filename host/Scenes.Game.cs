@@ -74,6 +74,7 @@ public static partial class Scenes
         Obj("CustomerSpawner").AddComponent<CustomerSpawner>();
         Kitchen(level);
         Drinks();
+        Tutorial(level);
     }
 
     /// <summary>
