@@ -43,7 +43,7 @@ public class DrinkTests : RestaurantTest
         int[] open = { 3, 4, 5, 6 };
         for (int chapter = 0; chapter < open.Length; chapter++)
         {
-            OpenDay(chapter, 1);
+            OpenDay(chapter, 2);
             for (int slot = 1; slot <= 6; slot++)
             {
                 Transform drink = GameObject.Find("drinkTray").transform.FindChild("drink" + slot);

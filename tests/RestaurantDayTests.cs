@@ -197,7 +197,7 @@ public class RestaurantDayTests : RestaurantTest
     {
         for (int chapter = 0; chapter < 7; chapter++)
         {
-            OpenDay(chapter, 1);
+            OpenDay(chapter, 2);
             CustomerSeat[] seats = Engine.Active().Select(go => go.GetComponent<CustomerSeat>()).Where(s => s != null).ToArray();
             Assert.Equal(new[] { 3, 4, 5, 6, 6, 6, 6 }[chapter], seats.Length);
             Assert.Equal(Enumerable.Range(1, seats.Length), seats.Select(s => s.seatNumber));
