@@ -62,7 +62,7 @@ public static partial class Prefabs
             case "UI/LoadingBar":
                 return Engine.BuildPrefab(LoadingBar);
             case "UI/SummaryScreen":
-                return Engine.BuildPrefab(() => Scenes.Obj("SummaryScreen"));
+                return Engine.BuildPrefab(SummaryScreen);
             case "Dishes/CleanBowl":
                 return Engine.BuildPrefab(CleanBowl);
             default:

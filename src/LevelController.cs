@@ -210,6 +210,7 @@ public class LevelController : SingletonMonoBehaviour<LevelController>, ITFSMCli
             //Stop Time
             Time.timeScale = 0;
             theObj.gameIsPaused = false;
+            theObj.gameIsStarted = false;
         }
 
         public override Type ExecuteStateLogic(ITFSMClient obj)

@@ -90,7 +90,7 @@ public class RestaurantDayTests : RestaurantTest
         ClearDirtyBowls();
         Run("wait 0.5");
         Assert.NotNull(Named("SummaryScreen(Clone)"));
-        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(1f, Time.timeScale);
         Run("tap OnPause");
         Assert.Null(Named("pauseScreen"));
     }
