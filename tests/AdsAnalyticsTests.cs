@@ -51,6 +51,16 @@ public class AdsAnalyticsTests : RestaurantTest
     }
 
     [Fact]
+    public void ADaysProfitAndStarsReachFlurryWithChapterAndDay()
+    {
+        OpenDay(0, 2);
+        EndDay();
+        Run("wait 3");
+        Assert.Matches("flurry: Profit at finish Chapter 1 Day 2=-?[0-9]+", Output);
+        Assert.Matches("flurry: Star at finish Chapter 1 Day 2=[0-3]", Output);
+    }
+
+    [Fact]
     public void MoreGamesShowsTheAdPage()
     {
         OpenMenu();
