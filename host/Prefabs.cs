@@ -43,6 +43,15 @@ public static partial class Prefabs
             case "Customers/GirlSG":
             case "Customers/BoySG":
                 return Engine.BuildPrefab(() => NormalCustomer(path.Substring("Customers/".Length)));
+            case "Customers/Yakuza":
+            case "Customers/Monk":
+            case "Customers/Sumo":
+            case "Customers/Ghost":
+            case "Customers/Idol":
+            case "Customers/Bodyguard":
+            case "Customers/Chong":
+            case "Customers/Hobo":
+                return Engine.BuildPrefab(() => Special(path));
             case "Thumb/OrderThumb":
                 return Engine.BuildPrefab(OrderThumb);
             case "UI/GoldGain":

@@ -489,17 +489,11 @@ public class CustomerController : MonoBehaviour
 				{
 					Destroy(this.orderBaloon);
 
-					// Codes 11 and 12 order orderAmount times; each finished order sets eatingTime
-					// 4 and shows a new balloon.
+					// Codes 11 and 12 order orderAmount times; their Waiting state shows the next
+					// balloon once the bowl is eaten.
 					if(customerCode == 11 || customerCode == 12)
 					{
 						orderAmount--;
-
-			    		if(orderAmount != 0)
-			    		{
-			    			eatingTime = 4;
-			    			CreateOrderIndicator();
-			    		}
 					}
 
 				}			

@@ -619,7 +619,7 @@ public class CustomerSpawner : MonoBehaviour {
 							firstSeat = seatNum + 1;
 						}
 						else if (firstSeat == 100 && emptySeatList.Contains(seatNum -1)) {
-							firstSeat = seatNum - 1;
+							firstSeat = seatNum--; // the left one becomes his first seat
 						}
 					}
 					if (firstSeat < 100) {

@@ -231,8 +231,12 @@ public class Ghost : CustomerController, ITFSMClient
 				}
 			}
 
-			// Once the last balloon is gone after ordering and all three bowls are counted, the
-			// customer leaves.
+			// Once a balloon is gone after ordering, the next order shows; once all three bowls
+			// are counted, the customer leaves.
+			if(!customerController.orderBaloon && customerController.hasOrdered && customerController.orderAmount != 0)
+			{
+				customerController.CreateOrderIndicator();
+			}
 			if(!customerController.orderBaloon && customerController.hasOrdered
 				&& customerController.orderAmount == 0)
 			{
@@ -347,14 +351,8 @@ public class Ghost : CustomerController, ITFSMClient
 			{
 				Destroy(customerController.orderBaloon);
 				
-				// Counts the bowl as served; if more remain, a fresh eating time and a new order
-				// indicator are set for the next round.
+				// Counts the bowl as served; Waiting shows the next order once it is eaten.
 				customerController.orderAmount--;
-				if(customerController.orderAmount != 0)
-				{
-					customerController.eatingTime = 4;
-					customerController.CreateOrderIndicator();
-				}
 			}
 			
 			AudioController.Play("slurp_ramen");

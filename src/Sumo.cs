@@ -241,9 +241,9 @@ public class Sumo : CustomerController, ITFSMClient
 		{
 			Sumo sumo = obj as Sumo;
 			
-			// Eating destroys the balloon and sets recreateOrder. Here the next order balloon is
-			// built on a later tick, but only while bowls remain.
-			if(sumo.orderBaloon == null && sumo.recreateOrder == true)
+			// Eating or the drink destroys the balloon. Here the next order balloon is built on a
+			// later tick, but only while bowls remain.
+			if(sumo.orderBaloon == null && sumo.hasOrdered)
 			{
 				sumo.recreateOrder = false;
 
