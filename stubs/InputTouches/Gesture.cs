@@ -48,12 +48,12 @@ public class Gesture
         if (ending)
         {
             ending = false;
-            if (onDraggingEndE != null) onDraggingEndE(new DragInfo(last, 0));
+            if (onDraggingEndE != null) Engine.Guard(() => onDraggingEndE(new DragInfo(last, 0)), "onDraggingEndE");
         }
         if (Input.pressedThisFrame)
         {
             last = pos;
-            if (onMouse1DownE != null) onMouse1DownE(pos);
+            if (onMouse1DownE != null) Engine.Guard(() => onMouse1DownE(pos), "onMouse1DownE");
         }
         else if (Input.held && Vector2.Distance(pos, last) > 0)
         {
@@ -61,13 +61,13 @@ public class Gesture
             if (!dragging)
             {
                 dragging = true;
-                if (onDraggingStartE != null) onDraggingStartE(new DragInfo(pos, 0));
+                if (onDraggingStartE != null) Engine.Guard(() => onDraggingStartE(new DragInfo(pos, 0)), "onDraggingStartE");
             }
-            else if (onDraggingE != null) onDraggingE(new DragInfo(pos, 0));
+            else if (onDraggingE != null) Engine.Guard(() => onDraggingE(new DragInfo(pos, 0)), "onDraggingE");
         }
         if (Input.releasedThisFrame)
         {
-            if (onMouse1UpE != null) onMouse1UpE(pos);
+            if (onMouse1UpE != null) Engine.Guard(() => onMouse1UpE(pos), "onMouse1UpE");
             ending = dragging;
             dragging = false;
         }

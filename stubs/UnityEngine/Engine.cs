@@ -219,6 +219,13 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Raises a plug-in's event; a handler's exception is printed and the frame goes on.</summary>
+        internal static void Guard(Action raise, string where)
+        {
+            try { raise(); }
+            catch (Exception e) { Report(e, where); }
+        }
+
         static void Report(Exception e, string where)
         {
             Print("exception: " + e.GetType().Name + ": " + e.Message + " in " + where);
@@ -418,7 +425,7 @@ namespace UnityEngine
             foreach (Action answer in nextFrame.ToList())
             {
                 nextFrame.Remove(answer);
-                answer();
+                Guard(answer, "a plug-in's answer");
             }
             if (beforeUpdate != null) beforeUpdate();
             StartNew();
