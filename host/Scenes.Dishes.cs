@@ -12,9 +12,7 @@ public static partial class Scenes
     static void Dishes()
     {
         GameObject camera = MainCamera();
-        GameObject ui = Obj("UICamera");
-        ui.tag = "UICamera";
-        ui.AddComponent<Camera>();
+        UICamera();
         SceneServices();
         DishesController dishes = Obj("DishesController").AddComponent<DishesController>();
         GameObject target = dishes.gameObject;

@@ -7,9 +7,7 @@ public static partial class Scenes
     static void Game()
     {
         MainCamera();
-        GameObject uiCamera = Obj("UICamera");
-        uiCamera.tag = "UICamera";
-        uiCamera.AddComponent<Camera>();
+        UICamera();
         SceneServices();
 
         LevelController level = Obj("LevelController").AddComponent<LevelController>();

@@ -189,10 +189,15 @@ public static partial class Scenes
         return go;
     }
 
-    public static GameObject MainCamera()
+    public static GameObject MainCamera() { return CameraObject("Main Camera", "MainCamera"); }
+
+    /// <summary>The camera that the restaurant's and the minigame's popups are hit-tested through.</summary>
+    public static void UICamera() { CameraObject("UICamera", "UICamera"); }
+
+    static GameObject CameraObject(string name, string tag)
     {
-        GameObject go = Obj("Main Camera");
-        go.tag = "MainCamera";
+        GameObject go = Obj(name);
+        go.tag = tag;
         go.AddComponent<Camera>();
         return go;
     }
