@@ -112,7 +112,8 @@ public static partial class Prefabs
     /// <summary>
     /// The photo book: three tabs stacked on one spot (their colliders side by side), a picture
     /// and a selector for each category, the shared name and description, one download button,
-    /// and a gallery entry for every name the gallery knows.
+    /// and a gallery entry for every name the gallery knows. Each category's default entry fills the
+    /// shared page at Start and the last one started wins, so the people, where the book opens, come last.
     /// </summary>
     static GameObject PhotoBook()
     {
@@ -136,7 +137,7 @@ public static partial class Prefabs
         string[] normal = { "MCboy", "SGboy", "SGgirl" };
         string[] special = { "monk", "tourist", "yakuza", "ghost", "sumo", "idol", "bodyguard", "chong", "hobo", "sis", "john", "mario" };
         string[] shop = { "shop_1", "shop_2", "shop_3", "shop_4", "shop_5", "shop_6", "shop_7" };
-        foreach (string[] names in new[] { normal, special, shop })
+        foreach (string[] names in new[] { special, shop, normal })
         {
             foreach (string name in names)
             {

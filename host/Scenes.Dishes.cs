@@ -43,7 +43,9 @@ public static partial class Scenes
         // The bowl is a trigger, so the sink, water, stations and sponge touch it and not each other.
         dishes.water = DishesPart("water", 0, -80, 190, 80, 60);
         dishes.water.tag = "Water";
+        dishes.water.AddComponent<tk2dAnimatedSprite>();
         SetSprite(dishes.water, "water");
+        dishes.water.AddComponent<WaterController>().water = dishes.water;
         DishesPart("SinkController", 0, -80, 100, 80, 60).AddComponent<SinkController>();
         for (int i = 1; i <= 3; i++) DishesPart("station" + i, -380, 100 - i * 100, 100, 60, 60).tag = "Station";
 

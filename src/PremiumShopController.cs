@@ -249,9 +249,8 @@ public class PremiumShopController : MonoBehaviour {
 	}
 	
 	private void OnPhysicalBackPress() {
-		// Only popupScreen is checked here, so with just the restore popup open the back key
-		// closes the whole shop.
-		if (popupScreen) {
+		// With either popup open the back key closes the popup; otherwise it closes the shop.
+		if (popupScreen || popupScreenRestore) {
 			OnNotificationAction("closePopup");
 		} else {
 			OnBackButtonPress();

@@ -40,14 +40,14 @@ public class AdsAnalyticsTests : RestaurantTest
         EndDay();
         Assert.Equal(2, Count(Output, "chartboost: show interstitial"));
         Run("background", "background");
-        Assert.Equal(1, Count(Output, "exchanger: full screen ad"));
+        Assert.Equal(2, Count(Output, "exchanger: full screen ad"));
 
         ES2.Save(true, "removedAds0");
         OpenDay(0, 2);
         EndDay();
         Run("background", "background");
         Assert.Equal(0, Count(Output.Substring(Output.LastIndexOf("scene: RCSplashScreen")), "chartboost: show interstitial"));
-        Assert.Equal(1, Count(Output, "exchanger: full screen ad"));
+        Assert.Equal(2, Count(Output, "exchanger: full screen ad"));
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public class BookTests : GameTest
     {
         OpenMenu();
         Run("tap OnPhotoBook", "wait 1", "tap sis", "tap shop_1");
-        Assert.Equal("Street Stall", PageText("nameText"));
+        Assert.Equal("Kenji", PageText("nameText"));
 
         Run("tap MCboy");
         Assert.Equal("Kenji", PageText("nameText"));

@@ -72,6 +72,7 @@ public class DishesTests : GameTest
         Run("drag BowlSpawner SinkController");
         Assert.Equal(InSink, bowl.transform.position);
         Assert.True(bowl.transform.FindChild("Sprite").GetComponent<MeshRenderer>().enabled);
+        Assert.Equal("water_washing", SpriteOf("water"));
         Run("drag SinkController station1");
         Assert.Equal(InSink, bowl.transform.position);
         Run("scrub bowl 12");
@@ -86,6 +87,7 @@ public class DishesTests : GameTest
         Assert.Equal(250, Dishes.score);
         Assert.Equal("1", Text("textScore"));
         Assert.False(Dishes.bowlInSink);
+        Assert.Equal("water_normal", SpriteOf("water"));
         Assert.False(bowl.transform.FindChild("Sprite").GetComponent<MeshRenderer>().enabled);
         Assert.Equal("bowl" + size, SpriteOf("CleanBowl(Clone)"));
         Dictionary<string, Vector3> stacks = new Dictionary<string, Vector3>

@@ -79,6 +79,9 @@ public class PremiumShopTests : GameTest
         Assert.Equal(0, GameData.Instance.diamond);
         Run("tap OnButton1Press", "wait 0.1");
         Assert.NotNull(GameObject.Find("OnBackButtonPress"));
+        Run("tap OnRestorePurchase", "wait 0.1", "back");
+        Assert.Null(GameObject.Find("popupText"));
+        Assert.NotNull(GameObject.Find("OnBackButtonPress"));
     }
 
     [Fact]

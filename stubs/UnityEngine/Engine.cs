@@ -120,6 +120,8 @@ namespace UnityEngine
             {
                 mb.awoken = true;
                 Call(mb, "Awake", null);
+                // The player also tells each script, as it starts, that the game is not paused.
+                Call(mb, "OnApplicationPause", false);
             }
             if (mb.enabledFlag && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable", null);
         }
