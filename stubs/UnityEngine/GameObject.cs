@@ -1,10 +1,16 @@
-// Stand-in for the Unity engine's GameObject: components, tags, Unity 4 activation, messages.
+// Stand-in for the Unity engine's GameObject: components, tags, Unity 4 activation, messages;
+// reading gameObject or active of a destroyed one throws, as in the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -27,7 +33,14 @@ namespace UnityEngine
 
         public Transform transform { get { return ownTransform; } }
 
-        public GameObject gameObject { get { return this; } }
+        public GameObject gameObject { get { return Alive(); } }
+
+        /// <summary>As in the engine, a destroyed object's members cannot be used.</summary>
+        GameObject Alive()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            return this;
+        }
 
         public bool activeSelf { get { return activeSelfFlag; } }
 
@@ -44,7 +57,7 @@ namespace UnityEngine
         /// <summary>Unity 4's obsolete flag: reads the hierarchy state, writes like SetActive.</summary>
         public bool active
         {
-            get { return activeInHierarchy; }
+            get { return Alive().activeInHierarchy; }
             set { SetActive(value); }
         }
 
