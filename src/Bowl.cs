@@ -215,6 +215,7 @@ public class Bowl : MonoBehaviour
 			}
 			else
 			{
+				string orderBeforeDrop = ramenOrder;
 				if(ingredientObj.name == "Noodle(Clone)")
 				{
 					AudioController.Play("pop_subtle");
@@ -260,9 +261,12 @@ public class Bowl : MonoBehaviour
 						break;
 					}
 				}
-				// Price is added for every non-soup drop, including extra noodles and drops onto a
-				// full bowl.
-				ingredientPriceInBowl += ingredientObj.GetComponent<Ingredients>().ingredientPrice;
+				// Price is added only for a drop that was placed, not for an extra noodle or a drop
+				// onto a full bowl.
+				if(ramenOrder != orderBeforeDrop)
+				{
+					ingredientPriceInBowl += ingredientObj.GetComponent<Ingredients>().ingredientPrice;
+				}
 			}
 		}
 	}
@@ -271,9 +275,8 @@ public class Bowl : MonoBehaviour
 	void OnCustomerLeaving(int seatNumber)
 	{
 		GameObject cust1 = null;
-		// Removing while indexing forward shifts later items down, so the item after each removal
-		// is skipped in this pass.
-		for(int i=0; i<collidingCustomers.Count; i++)
+		// Indexing backward, so a removal shifts no item that is still to be checked.
+		for(int i=collidingCustomers.Count-1; i>=0; i--)
 		{
 			cust1 = collidingCustomers[i] as GameObject;
 			if(cust1)
@@ -364,6 +367,10 @@ public class Bowl : MonoBehaviour
 			collidingCustomers.Remove(col.gameObject);
 			col.GetComponent<tk2dSprite>().color = Color.white;
 			col.GetComponent<CustomerController>().highlighted = false;
+			if(col.gameObject == selectedCustomer)
+			{
+				selectedCustomer = null;
+			}
 		}
 	}
 	
@@ -383,8 +390,8 @@ public class Bowl : MonoBehaviour
 		{
 			foreach (GameObject cust in collidingCustomers)
 			{
-				// Customers still fading in or out are never selected, but selectedCustomer keeps
-				// its previous value.
+				// Customers still fading in or out are never selected; selectedCustomer keeps its
+				// previous value while that customer is still in contact.
 				if(cust && !cust.GetComponent<CustomerController>().isFadingIn
 				&& !cust.GetComponent<CustomerController>().isFadingOut)
 				{

@@ -94,6 +94,7 @@ public class BowlSlots : MonoBehaviour
 			{
 				Destroy(bowlObj.gameObject);
 				bowlIsCreated = false;
+				slotIsPressed = false;
 			}
 		}
 	}

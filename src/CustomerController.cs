@@ -466,7 +466,7 @@ public class CustomerController : MonoBehaviour
 	    	receivedDrink = false;
 	    	drinkHighlight = false;
 		}
-		else if(this.receivedDrink && this.orderDrink == null)
+		else if(this.receivedDrink && (this.orderDrink == null || !this.orderDrink.active))
 		{
 			this.WrongAction();
 			

@@ -543,8 +543,8 @@ public class CustomerSpawner : MonoBehaviour {
 			if (rND == 1) {
 				List<int> hasNotArrived = new List<int>();
 				if (GameData.Instance.marioHasUnlocked && !marioHasArrived) hasNotArrived.Add(6);
-				else if (GameData.Instance.johnHasUnlocked && !johnHasArrived) hasNotArrived.Add(7);
-				else if (GameData.Instance.sisHasUnlocked && !sisHasArrived) hasNotArrived.Add(8);
+				if (GameData.Instance.johnHasUnlocked && !johnHasArrived) hasNotArrived.Add(7);
+				if (GameData.Instance.sisHasUnlocked && !sisHasArrived) hasNotArrived.Add(8);
 					
 				if (hasNotArrived.Count != 0) {
 					hasNotArrived.Shuffle();
@@ -679,9 +679,9 @@ public class CustomerSpawner : MonoBehaviour {
 						emptySeatList.Remove(seatNum);
 						customerOrder++;
 						
-						// Both bodyguards are given the idol's gender, because gender was set from
-						// code 13 before this point.
+						// Both bodyguards are given code 14's gender, not the idol's.
 						customerNum = 14;
+						gender = "M";
 						prefab = Resources.Load ("Customers/Bodyguard") as GameObject;
 						pos = new Vector3(customerSeats[firstSeat].transform.position.x, customerSeats[firstSeat].transform.position.y, 400);
 						GameObject bodyguard1 = Instantiate(prefab, pos, customerSeats[firstSeat].transform.rotation) as GameObject;

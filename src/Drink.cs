@@ -46,7 +46,7 @@ public class Drink : MonoBehaviour {
 	/// </summary>
 	private void OnCustomerLeaving(int seatNumber){
 		GameObject collidingCustomer = null;
-		for (int i = 0 ; i < collidingCustomers.Count ; i++) {
+		for (int i = collidingCustomers.Count - 1 ; i >= 0 ; i--) {
 			collidingCustomer = collidingCustomers[i] as GameObject;
 			if(collidingCustomer){
 				if (collidingCustomer.GetComponent<CustomerController>().seatNumber == seatNumber){
@@ -74,6 +74,9 @@ public class Drink : MonoBehaviour {
 			// target.
 			col.GetComponent<tk2dSprite>().color = Color.white;
 			col.GetComponent<CustomerController>().drinkHighlight = false;
+			if (col.gameObject == selectedCustomer) {
+				selectedCustomer = null;
+			}
 		}
 	}
 
@@ -120,6 +123,7 @@ public class Drink : MonoBehaviour {
 					selectedCustomer = closestCustomer;
 					selectedCustomer.GetComponent<CustomerController>().drinkHighlight = true ;
 					selectedCustomer.GetComponent<CustomerController>().drinkReceivedName = drinkName;
+					selectedCustomer.GetComponent<CustomerController>().drinkReceivedCode = drinkCode;
 				}
 			}
 		}

@@ -90,6 +90,12 @@ public class DrinkSlots : MonoBehaviour {
 		Gesture.onDraggingE += OnDragging;
 		Gesture.onDraggingEndE += OnDraggingEnd;
 		EventsManager.onDrinkFinishProcessingE += OnDrinkFinish;
+		// An open slot enabled again after Start has loaded its drink restarts both loops that
+		// OnDisable ended.
+		if (drink){
+			CoroutineManager.StartCoroutine(UpdateDrinkQuantity());
+			CoroutineManager.StartCoroutine(CheckDrinkQueue());
+		}
 	}
 
 	void OnDisable(){

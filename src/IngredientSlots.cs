@@ -147,6 +147,7 @@ public class IngredientSlots : MonoBehaviour {
 		if (!isDraggingIngredient && slotIsPressed) {
 			Destroy(ingredientObj.gameObject);
 			ingredientIsCreated = false;
+			slotIsPressed = false;
 		}
 	}
 

@@ -234,8 +234,8 @@ public class NormalCustomer : CustomerController, ITFSMClient
 	}
 	
 	/// <summary>
-	/// Does nothing if any slot already shows effectName, so the same icon never appears twice. An
-	/// inactive slot whose sprite still matches also counts as lit.
+	/// Does nothing if any shown slot already shows effectName, so the same icon never appears
+	/// twice. A hidden slot whose sprite still matches does not count as lit.
 	/// </summary>
 	void ShowEffect(string effectName)
 	{
@@ -243,7 +243,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
 		
 		for(int i=0; i<effects.Length; i++)
 		{
-			if(effects[i].GetComponent<tk2dSprite>().spriteId == effects[i].GetComponent<tk2dSprite>().GetSpriteIdByName(effectName))
+			if(effects[i].active && effects[i].GetComponent<tk2dSprite>().spriteId == effects[i].GetComponent<tk2dSprite>().GetSpriteIdByName(effectName))
 			{
 				alreadyLit = true;
 			}

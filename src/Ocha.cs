@@ -50,6 +50,10 @@ public class Ocha : MonoBehaviour
         Gesture.onDraggingEndE += OnDraggingEnd;
         EventsManager.onUpdateOchaE += UpdateOcha;
         EventsManager.onDrinkFinishProcessingE += OnDrinkFinish;
+        // Enabled again after Start has loaded the drink, the slot restarts the redraw loop that
+        // OnDisable ended.
+        if (drink)
+            CoroutineManager.StartCoroutine(UpdateDrinkQuantity());
     }
 
     void OnDisable()
@@ -79,13 +83,13 @@ public class Ocha : MonoBehaviour
             drinkObj.GetComponent<tk2dSprite>().spriteId = drinkObj.GetComponent<tk2dSprite>().GetSpriteIdByName(spriteName);
             drinkObj.GetComponent<Drink>().drinkSlot = gameObject;
         	ingredientIsCreated=true;
+            // Only the drag that created the drink takes its index, so a drag that missed this
+            // slot, such as another finger's, cannot take the drink over.
+            ObjToCursor(dragInfo);   
+            ingredientDragIndex = dragInfo.index;
+            isDraggingIngredient = true;
+            slotIsPressed = false;
         }   
-        // The drag index and the dragging flag are set on every drag start, even one that missed
-        // this slot. Only drinkObj being null keeps such a drag from moving anything.
-        ObjToCursor(dragInfo);   
-        ingredientDragIndex = dragInfo.index;
-        isDraggingIngredient = true;
-        slotIsPressed = false;
     }
     
     // the drag is going on, will fire multiple times for each touch during the drag
@@ -132,7 +136,8 @@ public class Ocha : MonoBehaviour
     }
     
     /// <summary>
-    /// Redraws the quantity every 0.1 seconds until OnDisable clears the flag.
+    /// Redraws the quantity every 0.1 seconds until OnDisable clears the flag; OnEnable starts it
+    /// again.
     /// </summary>
     IEnumerator UpdateDrinkQuantity ()
 	{

@@ -112,9 +112,13 @@ public class ShopController : MonoBehaviour
 			AudioController.Play("wrong_sound");
 			EventsManager.OnUnselectShopItem();
 		}
-		// The order total resets in every case, even when nothing was bought.
-		totalOrder=0;
-		UpdateOrderText();
+		// Unless paused, the order total resets, even when nothing was bought; a paused press
+		// keeps the selected tiles and their total.
+		if(!LevelController.Instance.gameIsPaused)
+		{
+			totalOrder=0;
+			UpdateOrderText();
+		}
 	}
 	
 	void OnExpressDeliveryPress()
@@ -139,7 +143,10 @@ public class ShopController : MonoBehaviour
 			AudioController.Play("wrong_sound");
 			EventsManager.OnUnselectShopItem();
 		}
-		totalOrder=0;
-		UpdateOrderText();
+		if(!LevelController.Instance.gameIsPaused)
+		{
+			totalOrder=0;
+			UpdateOrderText();
+		}
 	}
 }

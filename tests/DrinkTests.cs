@@ -38,6 +38,25 @@ public class DrinkTests : RestaurantTest
     }
 
     [Fact]
+    public void ASlotSwitchedOffAndOnAgainStillCountsAndRefills()
+    {
+        OpenDay(0, 2);
+        StartDay();
+        GameObject tea = Named("ocha"), drink = Named("drink2");
+        tea.SetActive(false);
+        drink.SetActive(false);
+        Run("wait 0.2");
+        tea.SetActive(true);
+        drink.SetActive(true);
+        Run("tap OnDrinkButtonPress", "wait 0.2", "tap drink2", "wait 1.3");
+        Assert.Equal(1, Stock(2));
+        Assert.Equal("1", drink.transform.FindChild("quantityLabel").GetComponent<tk2dTextMesh>().text);
+        Run("tap OnDrinkButtonPress", "wait 0.2");
+        DragOnto(tea, WaitForCustomer().gameObject);
+        Assert.Equal("2", tea.transform.FindChild("quantityLabel").GetComponent<tk2dTextMesh>().text);
+    }
+
+    [Fact]
     public void EachChapterOpensItsOwnDrinkSlots()
     {
         int[] open = { 3, 4, 5, 6 };
@@ -81,6 +100,20 @@ public class DrinkTests : RestaurantTest
         Run("wait 1.5");
         Assert.Equal(food + price * 1.5f, Level.moneyEarned);
         Assert.False(guest);
+    }
+
+    [Fact]
+    public void ADrinkForAGuestWhoseDrinkIsServedOrWasNeverOrderedCostsHalfABar()
+    {
+        OpenDay(0, 2);
+        StartDay();
+        NormalCustomer guest = WaitForCustomer();
+        TakeOrder(guest);
+        if (guest.drinkIndex > 0) ServeDrink(guest, guest.drinkIndex);
+        Assert.Equal(100f, Level.reputation);
+        ServeDrink(guest, guest.drinkIndex % 3 + 1);
+        Assert.Equal(100f - LevelData.Instance.singleBarLength[0] / 2, Level.reputation, 2);
+        Assert.False(guest.receivedDrink);
     }
 
     [Fact]

@@ -75,12 +75,14 @@ public class KitchenTests : RestaurantTest
     }
 
     [Fact]
-    public void ATapOnAStandLeavesNoBowlAndTheNextDragStillWorks()
+    public void ATapOnAStandOrRackLeavesNothingAndTheNextReleaseAndDragStillWork()
     {
         OpenDay(0, 2);
         StartDay();
-        Run("tap largeBowls", "wait 0.2");
+        Run("tap largeBowls", "wait 0.2", "tap slot0", "wait 0.2");
         Assert.Null(Named("Bowl(Clone)"));
+        Assert.Null(Named("Noodle(Clone)"));
+        Run("tap trashCan", "wait 0.2");
         Run("drag smallBowls table");
         Assert.Equal("small", BowlOnTable.GetComponent<Bowl>().size);
         Assert.True(Level.bowlIsReady);
@@ -114,6 +116,8 @@ public class KitchenTests : RestaurantTest
         StartDay();
         Cook("120000000000000", "small");
         Run("tap trashCan", "tap OnShopButtonPress", "wait 0.2", "tap stock0", "tap stock1");
+        Assert.Equal("600", Text("totalOrderText"));
+        Run("back", "tap OnNormalDeliveryPress", "tap OnExpressDeliveryPress", "back");
         Assert.Equal("600", Text("totalOrderText"));
         Run("tap OnNormalDeliveryPress");
         Assert.Contains("sound: wrong_sound", Output);
