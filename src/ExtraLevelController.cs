@@ -56,8 +56,8 @@ public class ExtraLevelController : MonoBehaviour {
 		// The price stays hidden until the store query returns and fills it in.
 		levelNYprice.active = false;
 		
-		// Queries the store only when online and when no earlier query is recorded, so the price
-		// is fetched at most once per recorded query.
+		// Queries the store when online and no query is under way, so the price is fetched on
+		// each opening.
 		if (Application.internetReachability != NetworkReachability.NotReachable && InAppManager.Instance.GetQueryStatus() == false)
 		{
 			InAppManager.Instance.TryQueryInventory();

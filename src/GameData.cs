@@ -457,9 +457,20 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 
 			if(ES2.Exists("minigameStarCollected" + playerIndex))
 			{
-				// Loaded without a length check, so a shorter saved array replaces the 7-entry
-				// default as is.
-				minigameStarCollected = ES2.LoadArray<int>("minigameStarCollected" + playerIndex);	
+				int[] dummyMinigameStarCollected = ES2.LoadArray<int>("minigameStarCollected" + playerIndex);	
+				
+				//Load Minigame Star Collected
+				if(dummyMinigameStarCollected.Length < minigameStarCollected.Length)
+				{
+					for (int i = 0; i < dummyMinigameStarCollected.Length; i++)
+					{
+						minigameStarCollected[i] = dummyMinigameStarCollected[i];
+					}
+				}
+				else
+				{
+					minigameStarCollected = dummyMinigameStarCollected;	
+				}
 			}
 			
 			if(ES2.Exists("sisHasUnlocked" + playerIndex))
@@ -805,11 +816,11 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 				ES2.Delete("removedAds" + idx);
 			}
 
-			// Resets the stored version to "1.00" so the next version check re-runs the transfer
-			// from unsuffixed keys.
+			// Keeps the stored version current so the next version check does not re-run the
+			// transfer from unsuffixed keys over slot 0.
 			if(ES2.Exists("appVersion"))
 			{
-				ES2.Save("1.00", "appVersion");
+				ES2.Save(appVersion, "appVersion");
 			}
 
 			if(ES2.Exists("hasTransferredData"))

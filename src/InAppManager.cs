@@ -9,18 +9,20 @@ using InAppPurchase;
 public class InAppManager : SingletonMonoBehaviour<InAppManager>
 {
 	private string[] productIDs = { "diamonds_10", "diamonds_30", "diamonds_50", "remove_ads", "chapter_newyork" };
-	private bool hasQueried = false;
+	private bool isQuerying = false;
 
 	/// <summary>
-	/// True once the store has answered the product query, so the shops ask only once.
+	/// True while a product query waits for the store's answer, so a shop opened meanwhile does
+	/// not ask again; each later opening asks anew and shows the prices.
 	/// </summary>
 	public bool GetQueryStatus()
 	{
-		return hasQueried;
+		return isQuerying;
 	}
 
 	public void TryQueryInventory()
 	{
+		isQuerying = true;
 		Store.QueryInventory(productIDs, OnQueryFinished);
 	}
 
@@ -42,7 +44,7 @@ public class InAppManager : SingletonMonoBehaviour<InAppManager>
 
 	private void OnQueryFinished(IAPProduct[] products)
 	{
-		hasQueried = true;
+		isQuerying = false;
 		foreach (IAPProduct product in products)
 		{
 			product.productEnum = System.Array.IndexOf(productIDs, product.productId) + 1;

@@ -50,13 +50,13 @@ public class PopUpController : MonoBehaviour
 	{
 		popupText.GetComponent<tk2dTextMesh>().text = text;
 		popupText.GetComponent<tk2dTextMesh>().Commit();
-		// With one entry only the middle button, index 1, shows.
+		// With one entry only the middle button, index 1, shows. Each branch turns its own buttons
+		// back on, since an earlier notification may have hidden them.
 		if(notifParams.Count==1)
 		{
-			// Buttons hidden here stay hidden for later notifications, because nothing on this
-			// page turns them back on.
 			buttons[0].SetActiveRecursively(false);
 			buttons[2].SetActiveRecursively(false);
+			buttons[1].SetActiveRecursively(true);
 			foreach(string notifText in notifParams.Keys)
 			{
 				buttons[1].GetComponentInChildren<tk2dTextMesh>().text = notifText;
@@ -67,6 +67,8 @@ public class PopUpController : MonoBehaviour
 		else if(notifParams.Count==2)
 		{
 			buttons[1].SetActiveRecursively(false);
+			buttons[0].SetActiveRecursively(true);
+			buttons[2].SetActiveRecursively(true);
 			int i=0;
 			foreach(string notifText in notifParams.Keys)
 			{
@@ -92,6 +94,7 @@ public class PopUpController : MonoBehaviour
 			buttonCommands = new string[notifParams.Count];
 			foreach(string notifText in notifParams.Keys)
 			{
+				buttons[i].SetActiveRecursively(true);
 				buttons[i].GetComponentInChildren<tk2dTextMesh>().text = notifText;
 				buttons[i].GetComponentInChildren<tk2dTextMesh>().Commit();
 				buttonCommands[i] = notifParams[notifText];

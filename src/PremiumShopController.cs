@@ -94,8 +94,8 @@ public class PremiumShopController : MonoBehaviour {
 		iapItems.Add("0.00");
 		UpdateIAPPrice();
 		
-		// The store is only queried when online and not already queried; otherwise the prices stay
-		// hidden.
+		// The store is queried on each opening when online and no query is under way; otherwise the
+		// prices stay hidden.
 		if (Application.internetReachability != NetworkReachability.NotReachable) {
 			if (!SingletonMonoBehaviour<InAppManager>.Instance.GetQueryStatus()) {
 				SingletonMonoBehaviour<InAppManager>.Instance.TryQueryInventory();
@@ -249,10 +249,11 @@ public class PremiumShopController : MonoBehaviour {
 	}
 	
 	private void OnPhysicalBackPress() {
-		// With either popup open the back key closes the popup; otherwise it closes the shop.
+		// With either popup open the back key closes the popup; while a purchase or restore is
+		// processing it does nothing; otherwise it closes the shop.
 		if (popupScreen || popupScreenRestore) {
 			OnNotificationAction("closePopup");
-		} else {
+		} else if (!processingPage.active) {
 			OnBackButtonPress();
 		}
 	}

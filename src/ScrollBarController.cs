@@ -26,6 +26,15 @@ public class ScrollBarController : MonoBehaviour
 		CoroutineManager.StartCoroutine(ScrollbarUpdate());
 	}
 	
+	void OnEnable()
+	{
+		// Start begins the update loop; after a disable ended it, enabling begins it again.
+		if (cameraHeight != 0)
+		{
+			CoroutineManager.StartCoroutine(ScrollbarUpdate());
+		}
+	}
+	
 	void OnDisable()
 	{
 		scrollbarUpdateIsRunning=false;	

@@ -96,7 +96,7 @@ public class WorldMapController : MonoBehaviour {
 	/// While a dialog is open, Escape is forwarded as a physical back press so the dialog can close
 	/// itself instead of the whole map.
 	/// </summary>
-	private void FixedUpdate() {
+	private void Update() {
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			if (!dialogIsShowing) {
 				AudioController.Play("button_back");

@@ -30,6 +30,14 @@ public class PremiumShopTests : GameTest
     }
 
     [Fact]
+    public void TheShopShowsThePricesAgainWhenOpenedASecondTime()
+    {
+        OpenPremium();
+        Run("tap OnBackButtonPress", "wait 0.1", "tap OnPremium", "wait 0.5");
+        Assert.Equal(1f, GameObject.Find("OnBuyCoins2").GetComponentInChildren<tk2dTextMesh>().color.a);
+    }
+
+    [Fact]
     public void AnUnpaidPurchaseShowsTheFailureAndGrantsNothing()
     {
         OpenPremium();

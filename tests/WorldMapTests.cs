@@ -49,6 +49,15 @@ public class WorldMapTests : GameTest
     }
 
     [Fact]
+    public void AShortSavedMinigameStarListStillOpensALaterCity()
+    {
+        ES2.Save(new[] { 1 }, "minigameStarCollected0");
+        OpenMap(15, 1);
+        Run("tap kitakata", "wait 0.5");
+        Assert.Equal("0 / 33", Text("chapterStarText"));
+    }
+
+    [Fact]
     public void AnOpenDayIsSavedAndPlayedAfterItsStoryOrLoadingScreen()
     {
         ES2.Save(new[] { true, true }, "unlockedLevels0");
@@ -133,6 +142,19 @@ public class WorldMapTests : GameTest
         GameObject.Find("Main Camera").transform.position = new Vector3(0, 1000, 0);
         Run("wait 0.1");
         Assert.Equal(200f, GameObject.Find("scrollBar").transform.position.y);
+    }
+
+    [Fact]
+    public void TheScrollBarFollowsTheCameraAgainOnceReenabled()
+    {
+        OpenMap(0);
+        GameObject scrollBar = GameObject.Find("scrollBar");
+        scrollBar.SetActive(false);
+        Run("wait 0.1");
+        scrollBar.SetActive(true);
+        GameObject.Find("Main Camera").transform.position = new Vector3(0, 1000, 0);
+        Run("wait 0.1");
+        Assert.Equal(200f, scrollBar.transform.position.y);
     }
 
     [Fact]
