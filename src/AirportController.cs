@@ -83,8 +83,7 @@ public class AirportController : MonoBehaviour {
 		}
 		
         RaycastHit hit;
-        // buttonIsPressed is reset only on a successful release; a release that lands elsewhere
-        // leaves it true.
+        // Any release ends the press, so a later release without a press opens nothing.
         if (Physics.Raycast (ray, out hit)
 			&& hit.collider.gameObject == gameObject
 			&& !dialogIsShowing
@@ -99,5 +98,6 @@ public class AirportController : MonoBehaviour {
 			
 			EventsManager.OnLevelDialogOpen();
 		}
+		buttonIsPressed = false;
 	}	
 }

@@ -220,8 +220,8 @@ public class GalleryButtonController : MonoBehaviour
 				if (categoryName=="normal"||categoryName=="shop") {
 						downloadButton.SetActiveRecursively(false);
 				} else {
-							// in case this button is selected (an extra check)
-							if (isSelected) {
+							// in case this button is selected and still locked (an extra check)
+							if (isSelected && isLocked) {
 									if (name=="john"||name=="sis"||name=="mario") {
 											downloadButton.SetActiveRecursively(true);
 									}

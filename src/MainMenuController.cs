@@ -545,7 +545,7 @@ public class MainMenuController : MonoBehaviour
 		// Returns to the main page by sliding the panel back to the origin; sub-page screens are
 		// destroyed only in OnBackComplete, after the slide ends, so they stay visible while
 		// moving out.
-		if (!popupIsShowing && !popupIsShowing)
+		if (!popupIsShowing && !premiumShopIsShowing)
 		{
 			AudioController.Play("button_back");
 			iTween.MoveTo(menuPanel, iTween.Hash("x", 0f, "y", 0.0f, "time", 0.5f, "oncomplete", "OnBackComplete", "oncompletetarget", gameObject));

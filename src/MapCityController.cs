@@ -169,5 +169,6 @@ public class MapCityController : MonoBehaviour
 			// until the close event.
 			EventsManager.OnLevelDialogOpen();
 		}
+		buttonIsPressed = false;
 	}
 }
