@@ -136,6 +136,6 @@ public class BowlSpawner : MonoBehaviour {
 	}
 	
 	void Unpressed(Vector2 pos) {
-		
+		slotIsPressed = false;
 	}
 }

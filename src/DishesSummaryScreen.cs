@@ -160,7 +160,7 @@ public class DishesSummaryScreen : MonoBehaviour
         while (currentScore < SingletonMonoBehaviour<DishesController>.Instance.score && currentScore < goalScore)
         {
             currentScore += 100;
-            if ((currentScore + 100) > SingletonMonoBehaviour<DishesController>.Instance.score)
+            if (currentScore > SingletonMonoBehaviour<DishesController>.Instance.score)
             {
                 currentScore = SingletonMonoBehaviour<DishesController>.Instance.score;
             }

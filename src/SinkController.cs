@@ -7,7 +7,7 @@ using UnityEngine;
 public class SinkController : SingletonMonoBehaviour<SinkController>
 {
     private bool isDraggingBowl=false;
-    private bool slotIsPressed = true;
+    private bool slotIsPressed = false;
     private bool bowlIsCreated = true;
 	public bool bowlEnteredSink = false;
 
@@ -87,7 +87,7 @@ public class SinkController : SingletonMonoBehaviour<SinkController>
     }
 
     /// <summary>
-    /// Clearing the press means one press yields at most one bowl drag.
+    /// Every drag takes the press, clean bowl or not, so one press yields at most one bowl drag.
     /// </summary>
     void OnDraggingStart(DragInfo dragInfo)
     {
@@ -98,8 +98,8 @@ public class SinkController : SingletonMonoBehaviour<SinkController>
             // Only this finger's index moves the bowl; other simultaneous drags are ignored.
             bowlDragIndex = dragInfo.index;
             isDraggingBowl = true;
-            slotIsPressed = false;
         }
+        slotIsPressed = false;
     }
 
     void OnDragging(DragInfo dragInfo)

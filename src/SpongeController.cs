@@ -23,7 +23,7 @@ public class SpongeController : MonoBehaviour
         Gesture.onDraggingStartE -= OnDragStart;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         if (!SingletonMonoBehaviour<DishesController>.Instance.gameIsPaused)
         {

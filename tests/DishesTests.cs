@@ -196,6 +196,7 @@ public class DishesTests : GameTest
         Assert.Equal(new[] { 1, 1, 1 }, Grade(0, 2500, 0));
         Assert.Equal(new[] { 2, 2, 2 }, Grade(0, 2750, 0));
         Assert.Equal(new[] { 3, 3, 3 }, Grade(0, 3750, 0));
+        Assert.Equal(new[] { 3, 3, 3 }, Grade(0, 3800, 0));
         Assert.Equal(new[] { 2, 2, 2 }, Grade(3, 6000, 0));
         Assert.Equal(new[] { 3, 3, 3 }, Grade(3, 6250, 0));
         Assert.Equal(new[] { 3, 3, 3 }, Grade(2, 5250, 1));
@@ -214,5 +215,27 @@ public class DishesTests : GameTest
         Run("drag SinkController station2");
         Assert.Equal(2, Dishes.cleanBowlNum);
         Assert.Equal(500, Dishes.score);
+    }
+
+    [Fact]
+    public void ATapOnTheSpawnerLeavesALaterDragElsewhereAlone()
+    {
+        OpenDishes();
+        Play();
+        Run("tap BowlSpawner", "drag faucetLeft SinkController");
+        Assert.False(Dishes.bowlInSink);
+        Assert.Equal(GameObject.Find("BowlSpawner").transform.position, GameObject.Find("bowl").transform.position);
+    }
+
+    [Fact]
+    public void AScrubEndingOffTheSinkLeavesALaterDragElsewhereAlone()
+    {
+        OpenDishes();
+        Play();
+        Run("drag BowlSpawner SinkController", "scrub bowl 9", "drag SinkController faucetLeft");
+        Assert.True(Dishes.bowlIsClean);
+        Run("drag faucetLeft station1");
+        Assert.Equal(0, Dishes.cleanBowlNum);
+        Assert.Equal(InSink, GameObject.Find("bowl").transform.position);
     }
 }
