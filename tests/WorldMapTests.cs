@@ -133,22 +133,13 @@ public class WorldMapTests : GameTest
     }
 
     [Fact]
-    public void TheScrollBarFollowsTheCamera()
-    {
-        OpenMap(0);
-        GameObject.Find("Main Camera").transform.position = new Vector3(0, 500, 0);
-        Run("wait 0.1");
-        Assert.Equal(0f, GameObject.Find("scrollBar").transform.position.y);
-        GameObject.Find("Main Camera").transform.position = new Vector3(0, 1000, 0);
-        Run("wait 0.1");
-        Assert.Equal(200f, GameObject.Find("scrollBar").transform.position.y);
-    }
-
-    [Fact]
-    public void TheScrollBarFollowsTheCameraAgainOnceReenabled()
+    public void TheScrollBarFollowsTheCameraAlsoOnceReenabled()
     {
         OpenMap(0);
         GameObject scrollBar = GameObject.Find("scrollBar");
+        GameObject.Find("Main Camera").transform.position = new Vector3(0, 500, 0);
+        Run("wait 0.1");
+        Assert.Equal(0f, scrollBar.transform.position.y);
         scrollBar.SetActive(false);
         Run("wait 0.1");
         scrollBar.SetActive(true);
