@@ -370,57 +370,57 @@ public class Bodyguard : CustomerController, ITFSMClient
     {    	
     	public override void PrepareToExecute(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
 
     		// Counts a bowl on this seat; nothing in this class decrements it.
-    		bigSumo.theSeat.GetComponent<CustomerSeat>().bowlInSeat++;
+    		bodyguard.theSeat.GetComponent<CustomerSeat>().bowlInSeat++;
 
-    		bigSumo.patienceTimerIsRunning = false;
+    		bodyguard.patienceTimerIsRunning = false;
 
-	    	bigSumo.GetComponent<tk2dAnimatedSprite>().Play("eating");
+	    	bodyguard.GetComponent<tk2dAnimatedSprite>().Play("eating");
 
-	    	bigSumo.eatingOverlay.active = true;
+	    	bodyguard.eatingOverlay.active = true;
 
 	    	// Bowl scale and offset are per chapter; chapter must index both arrays.
 	    	float bowlScale = SingletonMonoBehaviour<RecipeController>.Instance.bowlScale[SingletonMonoBehaviour<LevelData>.Instance.chapter];
 
 			float bowlOffsetY = SingletonMonoBehaviour<RecipeController>.Instance.bowlOffsetY[SingletonMonoBehaviour<LevelData>.Instance.chapter];
 
-			bigSumo.ramen.transform.localScale = new Vector3(bowlScale, bowlScale, 1f);
+			bodyguard.ramen.transform.localScale = new Vector3(bowlScale, bowlScale, 1f);
 
-	    	bigSumo.ramen.transform.position = new Vector3(bigSumo.transform.position.x, bigSumo.transform.position.y - bowlOffsetY, bigSumo.transform.position.z - 1f);
+	    	bodyguard.ramen.transform.position = new Vector3(bodyguard.transform.position.x, bodyguard.transform.position.y - bowlOffsetY, bodyguard.transform.position.z - 1f);
 
-	    	bigSumo.ramen.GetComponent<Bowl>().customerSeatNumber = bigSumo.seatNumber;
+	    	bodyguard.ramen.GetComponent<Bowl>().customerSeatNumber = bodyguard.seatNumber;
 
-	    	bigSumo.ramen.GetComponent<Bowl>().ramenOwner = bigSumo.gameObject;
+	    	bodyguard.ramen.GetComponent<Bowl>().ramenOwner = bodyguard.gameObject;
 
-	    	bigSumo.orderFood.active = false;
+	    	bodyguard.orderFood.active = false;
 
 	    	// The balloon is removed only once both the food and drink parts have been cleared.
-	    	if(!bigSumo.orderFood.active && !bigSumo.orderDrink.active)
+	    	if(!bodyguard.orderFood.active && !bodyguard.orderDrink.active)
 		    {
-		    	Destroy(bigSumo.orderBaloon);
+		    	Destroy(bodyguard.orderBaloon);
 		    }
 
 	    	AudioController.Play("slurp_ramen");
 
-		    CoroutineManager.StartCoroutine(bigSumo.EatingTimer());
+		    CoroutineManager.StartCoroutine(bodyguard.EatingTimer());
 		}
     	
     	public override System.Type ExecuteStateLogic(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
     		
     		// With the idol gone, eating stops early and passes through Done so the bowl is still
     		// made dirty.
-    		if(!bigSumo.idol)
+    		if(!bodyguard.idol)
     		{
     			return typeof(Bodyguard.Done);
     		}
 
-    		bigSumo.CheckDrink();
+    		bodyguard.CheckDrink();
 			
-    		if(bigSumo.eatingTime <= 0)
+    		if(bodyguard.eatingTime <= 0)
     		{
     			return typeof(Bodyguard.Done);
     		}
@@ -430,11 +430,11 @@ public class Bodyguard : CustomerController, ITFSMClient
     	
     	public override void ExecutionDone(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
     		
-    		bigSumo.eatingOverlay.active = false;
-    		bigSumo.hasFinishedEatingAnimation = false;
-    		bigSumo.eatingTimerIsRunning = false;
+    		bodyguard.eatingOverlay.active = false;
+    		bodyguard.hasFinishedEatingAnimation = false;
+    		bodyguard.eatingTimerIsRunning = false;
     	}
     	
     }
@@ -443,41 +443,41 @@ public class Bodyguard : CustomerController, ITFSMClient
     {
     	public override void PrepareToExecute(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
     		
     		// The patience coroutine is paused for the whole time the menu is read; Waiting later
     		// starts a fresh one.
-    		bigSumo.patienceTimerIsRunning = false;
+    		bodyguard.patienceTimerIsRunning = false;
 
-    		bigSumo.patienceCoroutine.Pause();
+    		bodyguard.patienceCoroutine.Pause();
 
-    		bigSumo.GetComponent<tk2dAnimatedSprite>().Play("menu");
+    		bodyguard.GetComponent<tk2dAnimatedSprite>().Play("menu");
 
     		AudioController.Play("menu_boy");
 
-    		CoroutineManager.StartCoroutine(bigSumo.MenuTimer());
+    		CoroutineManager.StartCoroutine(bodyguard.MenuTimer());
     	}
 
     	public override System.Type ExecuteStateLogic(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
 
 			
-    		if(!bigSumo.idol)
+    		if(!bodyguard.idol)
     		{
     			return typeof(Bodyguard.Outro);
     		}
 
     		// Dropping a bowl while reading the menu counts as a wrong serve.
-    		if(bigSumo.selected && !bigSumo.hasOrdered)
+    		if(bodyguard.selected && !bodyguard.hasOrdered)
     		{
-    			bigSumo.selected = false;
+    			bodyguard.selected = false;
 
-    			bigSumo.WrongAction();
+    			bodyguard.WrongAction();
 				EventsManager.OnReduceHalfHealth();
     		}
 
-    		if(bigSumo.readingMenuTime <= 0)
+    		if(bodyguard.readingMenuTime <= 0)
     		{
     			return typeof(Bodyguard.Waiting);
     		}
@@ -487,15 +487,15 @@ public class Bodyguard : CustomerController, ITFSMClient
     	
     	public override void ExecutionDone(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
     		
     		// The order balloon is built only on leaving Menu, including when the exit is caused
     		// by the idol leaving.
-    		bigSumo.CreateOrderIndicator();
+    		bodyguard.CreateOrderIndicator();
 
-    		bigSumo.patienceTimerIsRunning = true;
+    		bodyguard.patienceTimerIsRunning = true;
 
-    		bigSumo.hasOrdered = true;
+    		bodyguard.hasOrdered = true;
     	}
     	
     }
@@ -503,36 +503,36 @@ public class Bodyguard : CustomerController, ITFSMClient
     {  	
     	public override void PrepareToExecute(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
 
-	    	bigSumo.GetComponent<tk2dAnimatedSprite>().Play("done");
+	    	bodyguard.GetComponent<tk2dAnimatedSprite>().Play("done");
 
         	// Done waits for this callback, which sets hasFinishedEatingAnimation, before
         	// returning to Waiting.
-        	bigSumo.GetComponent<tk2dAnimatedSprite>().animationCompleteDelegate = new tk2dAnimatedSprite.AnimationCompleteDelegate(bigSumo.DoneCompleteDelegate);
+        	bodyguard.GetComponent<tk2dAnimatedSprite>().animationCompleteDelegate = new tk2dAnimatedSprite.AnimationCompleteDelegate(bodyguard.DoneCompleteDelegate);
 
 			// Moves the finished bowl 80 units down and 100 toward the camera so it sits in front
 			// of the customer as a dirty bowl.
-			bigSumo.ramen.transform.position = new Vector3(bigSumo.transform.position.x, bigSumo.transform.position.y - 80, bigSumo.transform.position.z - 100);
+			bodyguard.ramen.transform.position = new Vector3(bodyguard.transform.position.x, bodyguard.transform.position.y - 80, bodyguard.transform.position.z - 100);
 
-			bigSumo.ramen.GetComponent<Bowl>().isFinished = true;
-			bigSumo.ramen.GetComponent<Bowl>().MakeDirtyBowl();
+			bodyguard.ramen.GetComponent<Bowl>().isFinished = true;
+			bodyguard.ramen.GetComponent<Bowl>().MakeDirtyBowl();
 		}
     	
     	public override System.Type ExecuteStateLogic(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
 
-			if(!bigSumo.idol)
+			if(!bodyguard.idol)
     		{
     			return typeof(Bodyguard.Outro);
     		}
 
-    		bigSumo.CheckDrink();
+    		bodyguard.CheckDrink();
     		
-    		if(bigSumo.hasFinishedEatingAnimation)
+    		if(bodyguard.hasFinishedEatingAnimation)
     		{
-    			bigSumo.patienceTimerIsRunning = true;
+    			bodyguard.patienceTimerIsRunning = true;
 
     			return typeof(Bodyguard.Waiting);
     		}
@@ -550,22 +550,22 @@ public class Bodyguard : CustomerController, ITFSMClient
     {
     	public override void PrepareToExecute(ITFSMClient obj)
     	{
-    		Bodyguard bigSumo = obj as Bodyguard;
+    		Bodyguard bodyguard = obj as Bodyguard;
     		
     		// Disabling the collider stops taps and drops from reaching a customer that is already
     		// leaving.
-    		bigSumo.collider.enabled = false;
+    		bodyguard.collider.enabled = false;
 
-    		if(bigSumo.currPatienceTime > 0)
+    		if(bodyguard.currPatienceTime > 0)
     		{
-    			bigSumo.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
+    			bodyguard.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
     		}
 
     		// DestroyThis runs only at the end of the 0.5 s fade; Outro returns null so the
     		// machine stays here until then.
     		iTween.ValueTo
     		(
-   				bigSumo.gameObject,
+   				bodyguard.gameObject,
     			iTween.Hash 
     			(
     				"from", 1f,
@@ -576,7 +576,7 @@ public class Bodyguard : CustomerController, ITFSMClient
     			)
     		);
 
-    		bigSumo.isFadingOut = true;
+    		bodyguard.isFadingOut = true;
     	}
     	
     	public override System.Type ExecuteStateLogic(ITFSMClient obj)

@@ -274,21 +274,21 @@ public class Bowl : MonoBehaviour
 	//remove unused collidingCustomers after customer moves out
 	void OnCustomerLeaving(int seatNumber)
 	{
-		GameObject cust1 = null;
+		GameObject customer = null;
 		// Indexing backward, so a removal shifts no item that is still to be checked.
 		for(int i=collidingCustomers.Count-1; i>=0; i--)
 		{
-			cust1 = collidingCustomers[i] as GameObject;
-			if(cust1)
+			customer = collidingCustomers[i] as GameObject;
+			if(customer)
 			{
-				if(cust1.GetComponent<CustomerController>().seatNumber == seatNumber)
+				if(customer.GetComponent<CustomerController>().seatNumber == seatNumber)
 				{
-					collidingCustomers.Remove(cust1);
+					collidingCustomers.Remove(customer);
 				}
 			}
 			else
 			{
-				collidingCustomers.Remove(cust1);
+				collidingCustomers.Remove(customer);
 			}
 		}
 	}

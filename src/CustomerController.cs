@@ -65,7 +65,7 @@ public class CustomerController : MonoBehaviour
 	/// <summary>
 	/// Set by OnSumoSmash when a sumo is adjacent; read only by subclasses.
 	/// </summary>
-	protected bool dk;
+	protected bool isSmashedBySumo;
 
 	protected GameObject orderBaloon;
 
@@ -134,7 +134,7 @@ public class CustomerController : MonoBehaviour
 	{
 		if(isNearSumo)
 		{
-			this.dk = true;
+			this.isSmashedBySumo = true;
 		}
 	}
 
@@ -245,7 +245,7 @@ public class CustomerController : MonoBehaviour
 
     	customerOrder = SingletonMonoBehaviour<RecipeController>.Instance.recipeArray[orderIndex];
         
-        orderBowlSize = SingletonMonoBehaviour<RecipeController>.Instance.bowlSizeArray[Random.Range(0, 3)];
+        orderBowlSize = SingletonMonoBehaviour<RecipeController>.Instance.bowlSizeArray[Random.Range(0, SingletonMonoBehaviour<RecipeController>.Instance.bowlSizeArray.Length)];
 
         if(isTutorial)
 		{
@@ -336,15 +336,15 @@ public class CustomerController : MonoBehaviour
 	        moneyObject = "CopperGain";
 	    }
 
-	    GameObject crossIndicatorPrefab = Resources.Load("UI/" + moneyObject) as GameObject;
+	    GameObject gainIndicatorPrefab = Resources.Load("UI/" + moneyObject) as GameObject;
 
-	    Vector3 originalCrossSignPos = this.gameObject.transform.position;
+	    Vector3 customerPos = this.gameObject.transform.position;
 
-	    Vector3 revisionCrossSignPos = new Vector3(originalCrossSignPos.x, originalCrossSignPos.y + 15f, originalCrossSignPos.z - 20);
+	    Vector3 gainIndicatorPos = new Vector3(customerPos.x, customerPos.y + 15f, customerPos.z - 20);
 
-	    GameObject crossSign = Instantiate(crossIndicatorPrefab, revisionCrossSignPos, this.gameObject.transform.rotation) as GameObject;
+	    GameObject gainIndicator = Instantiate(gainIndicatorPrefab, gainIndicatorPos, this.gameObject.transform.rotation) as GameObject;
 
-	    tk2dTextMesh amount = crossSign.transform.FindChild("Amount").gameObject.GetComponent<tk2dTextMesh>();
+	    tk2dTextMesh amount = gainIndicator.transform.FindChild("Amount").gameObject.GetComponent<tk2dTextMesh>();
 	    amount.text = price.ToString();
 	    amount.Commit();
 	}

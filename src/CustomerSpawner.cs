@@ -539,8 +539,8 @@ public class CustomerSpawner : MonoBehaviour {
 			customerNum = Random.Range(0, 6);
 			
 			//20% of normal customer being VIP
-			int rND = Random.Range(0, 5);
-			if (rND == 1) {
+			int vipRoll = Random.Range(0, 5);
+			if (vipRoll == 1) {
 				List<int> hasNotArrived = new List<int>();
 				if (GameData.Instance.marioHasUnlocked && !marioHasArrived) hasNotArrived.Add(6);
 				if (GameData.Instance.johnHasUnlocked && !johnHasArrived) hasNotArrived.Add(7);
@@ -630,17 +630,17 @@ public class CustomerSpawner : MonoBehaviour {
 						// The two-seat customer is drawn halfway between both seats. For example,
 						// seats at x = -240 and -80 put it at x = -160.
 						Vector3 pos = new Vector3((customerSeats[seatNum].transform.position.x + customerSeats[firstSeat].transform.position.x)/2, customerSeats[seatNum].transform.position.y, 400);
-						GameObject customer1 = Instantiate(prefab, pos, customerSeats[seatNum].transform.rotation) as GameObject;
-							customer1.transform.localScale = new Vector3(scale, scale, 1);
+						GameObject sumo = Instantiate(prefab, pos, customerSeats[seatNum].transform.rotation) as GameObject;
+							sumo.transform.localScale = new Vector3(scale, scale, 1);
 
-							customer1.GetComponent<CustomerController>().customerCode = customerNum;
-							customer1.GetComponent<CustomerController>().customerGender = gender;
-							customer1.GetComponent<CustomerController>().theSeat = customerSeats[seatNum];
-							customer1.GetComponent<CustomerController>().extraSumoSeat = customerSeats[firstSeat];
+							sumo.GetComponent<CustomerController>().customerCode = customerNum;
+							sumo.GetComponent<CustomerController>().customerGender = gender;
+							sumo.GetComponent<CustomerController>().theSeat = customerSeats[seatNum];
+							sumo.GetComponent<CustomerController>().extraSumoSeat = customerSeats[firstSeat];
 
-							customer1.GetComponent<tk2dSprite>().color = new Color(1,1,1,0);
-						customer1.GetComponent<CustomerController>().seatNumber = seatNum+1;
-						customer1.GetComponent<CustomerController>().secondSeat = firstSeat+1;
+							sumo.GetComponent<tk2dSprite>().color = new Color(1,1,1,0);
+						sumo.GetComponent<CustomerController>().seatNumber = seatNum+1;
+						sumo.GetComponent<CustomerController>().secondSeat = firstSeat+1;
 						customerSeats[seatNum].GetComponent<CustomerSeat>().customerInSeat = 1;
 						customerSeats[firstSeat].GetComponent<CustomerSeat>().customerInSeat = 1;
 						emptySeatList.Remove(seatNum);
@@ -666,15 +666,15 @@ public class CustomerSpawner : MonoBehaviour {
 						AudioController.Play ("customer_in");
 						LevelController.Instance.restaurantIsEmpty = false;
 						Vector3 pos = new Vector3(customerSeats[seatNum].transform.position.x, customerSeats[seatNum].transform.position.y, 400);
-						GameObject customer2 = Instantiate(prefab, pos, customerSeats[seatNum].transform.rotation) as GameObject;
-						customer2.transform.localScale = new Vector3(scale, scale, 1);
+						GameObject idol = Instantiate(prefab, pos, customerSeats[seatNum].transform.rotation) as GameObject;
+						idol.transform.localScale = new Vector3(scale, scale, 1);
 
-						customer2.GetComponent<CustomerController>().customerCode = customerNum;
-						customer2.GetComponent<CustomerController>().customerGender = gender;
-						customer2.GetComponent<CustomerController>().theSeat = customerSeats[seatNum];
+						idol.GetComponent<CustomerController>().customerCode = customerNum;
+						idol.GetComponent<CustomerController>().customerGender = gender;
+						idol.GetComponent<CustomerController>().theSeat = customerSeats[seatNum];
 
-						customer2.GetComponent<tk2dSprite>().color = new Color(1,1,1,0);
-						customer2.GetComponent<CustomerController>().seatNumber = seatNum+1;
+						idol.GetComponent<tk2dSprite>().color = new Color(1,1,1,0);
+						idol.GetComponent<CustomerController>().seatNumber = seatNum+1;
 						customerSeats[seatNum].GetComponent<CustomerSeat>().customerInSeat = 1;
 						emptySeatList.Remove(seatNum);
 						customerOrder++;
@@ -710,11 +710,11 @@ public class CustomerSpawner : MonoBehaviour {
 						emptySeatList.Remove(firstSeat);
 						emptySeatList.Remove(secondSeat);
 
-						customer2.GetComponent<Idol>().bodyguard1 = bodyguard1;
-						customer2.GetComponent<Idol>().bodyguard2 = bodyguard2;
+						idol.GetComponent<Idol>().bodyguard1 = bodyguard1;
+						idol.GetComponent<Idol>().bodyguard2 = bodyguard2;
 
-						bodyguard1.GetComponent<Bodyguard>().idol = customer2;
-						bodyguard2.GetComponent<Bodyguard>().idol = customer2;
+						bodyguard1.GetComponent<Bodyguard>().idol = idol;
+						bodyguard2.GetComponent<Bodyguard>().idol = idol;
 					}	
 				} else {
 					AudioController.Play ("customer_in");

@@ -199,8 +199,7 @@ public class Ghost : CustomerController, ITFSMClient
 				customerController.baloonSprite = customerController.orderBaloon.GetComponent<tk2dSprite>();
 			}
 			
-			// Integer division when patienceTime is an integer: for patienceTime 30 the bands are
-			// above 20 normal, above 10 bored, otherwise angry.
+			// For patienceTime 30 the bands are above 20 normal, above 10 bored, otherwise angry.
 			if(customerController.currPatienceTime > ((customerController.patienceTime / 3) * 2))
 			{
 				customerController.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
@@ -278,7 +277,7 @@ public class Ghost : CustomerController, ITFSMClient
 						// Zero-distance move used as a 0.5 s delay before PayTipsBonus runs with
 						// the same price.
 						iTween.MoveBy(customerController.gameObject, iTween.Hash("x", 0f, "time", 0.5f,
-							"oncompletetarget", customerController.gameObject, "oncomplete", "PayTipsBonus", "oncompleteparams", (float)finalPrice));
+							"oncompletetarget", customerController.gameObject, "oncomplete", "PayTipsBonus", "oncompleteparams", finalPrice));
 						return typeof(Eating);
 					}
 					else

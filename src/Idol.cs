@@ -199,8 +199,8 @@ public class Idol : CustomerController, ITFSMClient
 				customerController.baloonSprite = customerController.orderBaloon.GetComponent<tk2dSprite>();
 			}
 			
-			// With patienceTime 30 and integer division: above 20 normal, above 10 bored
-			// (multiplier 2), else angry (multiplier 1).
+			// With patienceTime 30: above 20 normal, above 10 bored (multiplier 2), else angry
+			// (multiplier 1).
 			if(customerController.currPatienceTime > ((customerController.patienceTime / 3) * 2))
 			{
 				customerController.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
@@ -270,7 +270,7 @@ public class Idol : CustomerController, ITFSMClient
 						
 						// Zero-distance move used as a 0.5 s delay before PayTipsBonus.
 						iTween.MoveBy(customerController.gameObject, iTween.Hash("x", 0f, "time", 0.5f,
-						                                                         "oncompletetarget", customerController.gameObject, "oncomplete", "PayTipsBonus", "oncompleteparams", (float)finalPrice));
+						                                                         "oncompletetarget", customerController.gameObject, "oncomplete", "PayTipsBonus", "oncompleteparams", finalPrice));
 						return typeof(Eating);
 					}
 					else

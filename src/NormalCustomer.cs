@@ -221,8 +221,8 @@ public class NormalCustomer : CustomerController, ITFSMClient
 	
 	/// <summary>
 	/// Called by iTween when the Outro fade completes. Reputation is reported with the earning
-	/// multiplier as it stands at that moment: 0 after a timeout or on dk, 1 or 2 from the Waiting
-	/// moods.
+	/// multiplier as it stands at that moment: 0 after a timeout or on isSmashedBySumo, 1 or 2 from
+	/// the Waiting moods.
 	/// </summary>
 	void DestroyThis()
 	{
@@ -350,7 +350,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
 			else if(customerObj.currPatienceTime > baloonTimerSecondState)
 			{
 				// Only the bored and angry moods write the multiplier. It therefore keeps the last
-				// mood's value until a timeout or dk sets it to 0.
+				// mood's value until a timeout or isSmashedBySumo sets it to 0.
 				customerObj.earningMultiplier = 2;
 				
 				customerObj.GetComponent<tk2dAnimatedSprite>().Play("idle_bored");
@@ -379,8 +379,8 @@ public class NormalCustomer : CustomerController, ITFSMClient
 				return typeof(Outro);
 			}
 			
-			// dk sends the diner straight out from any mood.
-			if(customerObj.dk)
+			// isSmashedBySumo sends the diner straight out from any mood.
+			if(customerObj.isSmashedBySumo)
 			{
 				return typeof(Outro);
 			}
@@ -522,7 +522,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
 			
 			customerObj.CheckDrink();
 			
-			if(customerObj.dk)
+			if(customerObj.isSmashedBySumo)
 			{
 				// Moves the finished bowl 80 below the diner and 100 nearer in z, the same place
 				// Done uses.
@@ -590,7 +590,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
 				
 				EventsManager.OnReduceHalfHealth();
 			}
-			if(customerObj.dk)
+			if(customerObj.isSmashedBySumo)
 			{
 				return typeof(Outro);
 			}
@@ -656,7 +656,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
             // If the eating animation ended
             if(customerObj.hasFinishedEatingAnimation)
             {
-				if(customerObj.dk)
+				if(customerObj.isSmashedBySumo)
 				{
 					return typeof(Outro);
 				}
@@ -698,7 +698,7 @@ public class NormalCustomer : CustomerController, ITFSMClient
 				ncObj.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
 			}
 			
-			if(ncObj.dk)
+			if(ncObj.isSmashedBySumo)
 			{
 				ncObj.earningMultiplier = 0;
 				

@@ -264,8 +264,7 @@ public class Sumo : CustomerController, ITFSMClient
 			
 			// Patience falls into thirds of the base time. For example, with patienceTime 30:
 			// above 20 is normal, above 10 is bored with multiplier 2, and otherwise angry with
-			// multiplier 1. Integer division may truncate patienceTime / 3 if patienceTime is an
-			// integer type.
+			// multiplier 1.
 			if(sumo.currPatienceTime > (sumo.patienceTime / 3) * 2.0f)
 			{
 				sumo.GetComponent<tk2dAnimatedSprite>().Play("idle_normal");
@@ -410,10 +409,10 @@ public class Sumo : CustomerController, ITFSMClient
 			sumo.eatingOverlay.active = true;
 			
 			float bowlScaleFactor = SingletonMonoBehaviour<RecipeController>.Instance.bowlScale[SingletonMonoBehaviour<LevelData>.Instance.chapter];
-			float bowlOffsetFactor = SingletonMonoBehaviour<RecipeController>.Instance.bowlOffsetY[SingletonMonoBehaviour<LevelData>.Instance.chapter];
+			float bowlOffsetY = SingletonMonoBehaviour<RecipeController>.Instance.bowlOffsetY[SingletonMonoBehaviour<LevelData>.Instance.chapter];
 			
 			sumo.ramen.transform.localScale = new Vector3(bowlScaleFactor, bowlScaleFactor, 1);
-			sumo.ramen.transform.position = new Vector3(sumo.transform.position.x, sumo.transform.position.y - bowlOffsetFactor, sumo.transform.position.z - 1);
+			sumo.ramen.transform.position = new Vector3(sumo.transform.position.x, sumo.transform.position.y - bowlOffsetY, sumo.transform.position.z - 1);
 			sumo.ramen.GetComponent<Bowl>().customerSeatNumber = sumo.seatNumber;
 			sumo.ramen.GetComponent<Bowl>().customerSecondSeat = sumo.secondSeat;
 			sumo.ramen.GetComponent<Bowl>().ramenOwner = sumo.gameObject;
