@@ -58,9 +58,9 @@ public class AnalyticsManager : MonoBehaviour {
     /// The parameter is true when the app pauses. A pause only clears isRunning. A resume starts a
     /// new session only if a pause came first.
     /// </summary>
-    void OnApplicationPause(bool focus)
+    void OnApplicationPause(bool pauseStatus)
     {
-        if(focus)
+        if(pauseStatus)
         {
             isRunning = false;
         }

@@ -38,8 +38,6 @@ public class DishesSummaryScreen : MonoBehaviour
     private bool hasReceivedFBBonus = false;
     private bool hasReceivedTwitterBonus = false;
 
-    private static Dictionary<string, int> gw;
-
     void OnEnable()
     {
         EventsManager.onPostNotificationE += OnReceivePostNotification;
@@ -188,7 +186,7 @@ public class DishesSummaryScreen : MonoBehaviour
                 star1HasReached = true;
             }
 
-            float barScale = (float)currentScore / (float)goalScore;
+            float barScale = (float)currentScore / goalScore;
             barScale = Mathf.Clamp01(barScale);
 
             scoreBar.transform.localScale = new Vector3(barScale, 1f, 1f);
@@ -305,14 +303,14 @@ public class DishesSummaryScreen : MonoBehaviour
     void OnReceivePostNotification(int type, bool isSuccess)
     {
         Vector3 popupPos = new Vector3(2402, 320, 55);
-        GameObject objScreen = Resources.Load("UI/PopUpScreen") as GameObject;
+        GameObject popupScreenPrefab = Resources.Load("UI/PopUpScreen") as GameObject;
         // A new popup is created for every notification, and only the latest is kept for closing.
-        popupScreen = Instantiate(objScreen, popupPos, gameObject.transform.rotation) as GameObject;
+        popupScreen = Instantiate(popupScreenPrefab, popupPos, gameObject.transform.rotation) as GameObject;
 
         Dictionary<string, string> buttonInfo = new Dictionary<string, string>();
         buttonInfo.Add("Close", "closePopup");
 
-        if (type == 0)//facebook
+        if (type == (int)EventsManager.SocialEvent.FACEBOOK_STATUS)
         {
             if (isSuccess == true)
             {

@@ -9,14 +9,14 @@ public class EarningsView : MonoBehaviour
 {
 	const int SECONDSINAMINUTE = 60;
 
-	bool timerIsRunning;
-	tk2dTextMesh timeText;
+	bool earningCheckIsRunning;
+	tk2dTextMesh earningsText;
 	
 	void Start ()
 	{
-		timeText = GetComponent<tk2dTextMesh>();
-		timeText.text = "0";
-		timeText.Commit();
+		earningsText = GetComponent<tk2dTextMesh>();
+		earningsText.text = "0";
+		earningsText.Commit();
 		CoroutineManager.StartCoroutine(StartEarningCheck());
 	}
 	
@@ -24,21 +24,21 @@ public class EarningsView : MonoBehaviour
 	{
 		// Clearing the flag stops the loop at its next check. The coroutine runs on
 		// CoroutineManager, not on this object.
-		timerIsRunning = false;
+		earningCheckIsRunning = false;
 	}
 
 	
 	IEnumerator StartEarningCheck ()
 	{
-		timerIsRunning = true;
-		while(timerIsRunning)
+		earningCheckIsRunning = true;
+		while(earningCheckIsRunning)
 		{
 			// The pass that sees the level closed still writes the earnings once more before the
 			// loop ends.
 			if(LevelController.Instance.isClosed)
-				timerIsRunning=false;
-			timeText.text = LevelController.Instance.moneyEarned.ToString();
-			timeText.Commit();
+				earningCheckIsRunning=false;
+			earningsText.text = LevelController.Instance.moneyEarned.ToString();
+			earningsText.Commit();
 			yield return new CoroutineManager.WaitForSeconds(0.5f);
 		}
 	}

@@ -8,9 +8,9 @@ public class Essentials : MonoBehaviour {
 
     #region Unity Methods
     /// <summary>
-    /// Instantiates each prefab with no same-named object, cloned or not, in the scene. needLoad is
-    /// true when one exists. Clones persist across loads with DestroyDuplicates, then this object
-    /// removes itself.
+    /// Instantiates each prefab with no same-named object, cloned or not, in the scene.
+    /// alreadyLoaded is true when one exists. Clones persist across loads with DestroyDuplicates,
+    /// then this object removes itself.
     /// </summary>
     void Awake() {
         
@@ -18,18 +18,18 @@ public class Essentials : MonoBehaviour {
         GameObject[] objects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 
         foreach (GameObject prefab in objectsToLoad) {
-            bool needLoad = false;
+            bool alreadyLoaded = false;
 
             foreach (GameObject obj in objects) {
                 if(obj.name == prefab.name || obj.name == prefab.name + "(Clone)")
                 {
-                    needLoad = true;
+                    alreadyLoaded = true;
                     break;
                 }
             }
 
             //if this item not on any 
-            if(!needLoad)
+            if(!alreadyLoaded)
             {
                 GameObject clone = Instantiate(prefab) as GameObject;
                 clone.AddComponent<DestroyDuplicates>();

@@ -81,14 +81,14 @@ public class IngredientSlots : MonoBehaviour {
 			}
 			else{
 				ingredientID = SingletonMonoBehaviour<RecipeController>.Instance.ingredientList[SingletonMonoBehaviour<LevelData>.Instance.chapter][slotNumber];
-				string drinkName = SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[ingredientID].ToLower();
+				string ingredientName = SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[ingredientID].ToLower();
 				// The sprite sheet names this ingredient "kobe_beef", not just "kobe".
-				if(drinkName == "kobe"){
-					drinkName = drinkName + "_beef";
+				if(ingredientName == "kobe"){
+					ingredientName = ingredientName + "_beef";
 				}
 				// Example: slot 0 holding an ingredient named Tuna gives "rack_1_tuna", and with
 				// 10 appended, "rack_1_tuna10".
-				spriteName = "rack_"+(slotNumber + 1) +"_" + drinkName;
+				spriteName = "rack_"+(slotNumber + 1) +"_" + ingredientName;
 				spriteName = spriteName.ToLower();
 
 				sprite =  gameObject.GetComponent<tk2dSprite>();

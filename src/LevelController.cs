@@ -200,10 +200,10 @@ public class LevelController : SingletonMonoBehaviour<LevelController>, ITFSMCli
             } 
             AudioController.Play("win_fanfare");
             
-            GameObject summaryScreen = Resources.Load("UI/SummaryScreen") as GameObject;
+            GameObject summaryScreenPrefab = Resources.Load("UI/SummaryScreen") as GameObject;
             Vector3 newPos = new Vector3(2415f, 375f, 50f);
             // Kept in the field that OnPause checks, so the pause screen cannot open over it.
-            theObj.summaryScreen = Instantiate ( summaryScreen, 
+            theObj.summaryScreen = Instantiate ( summaryScreenPrefab, 
                           newPos, 
                           theObj.gameObject.transform.rotation ) as GameObject;
             

@@ -25,39 +25,39 @@ public class LevelSelectController : MonoBehaviour {
 	private void Start() {
 		backButton.GetComponent<tk2dButton>().viewCamera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
 
-		string chapter = string.Empty;
+		string houseName = string.Empty;
 		// Chapter indices 0 to 6 map to city names; any other value leaves the name empty, so the
 		// sprite lookups get "building_" and "postcard_".
 		switch(LevelData.Instance.chapter) {
 			case 0:
-				chapter = "hakodate";
+				houseName = "hakodate";
 				break;
 			case 1:
-				chapter = "kitakata";
+				houseName = "kitakata";
 				break;
 			case 2:
-				chapter = "fukuoka";
+				houseName = "fukuoka";
 				break;
 			case 3:
-				chapter = "sapporo";
+				houseName = "sapporo";
 				break;
 			case 4:
-				chapter = "tokyo";
+				houseName = "tokyo";
 				break;
 			case 5:
-				chapter = "singapore";
+				houseName = "singapore";
 				break;
 			case 6:
-				chapter = "newyork";
+				houseName = "newyork";
 				break;
 		}
 
-		house.GetComponent<tk2dSprite>().spriteId = house.GetComponent<tk2dSprite>().GetSpriteIdByName("building_" + chapter);
-		postcard.GetComponent<tk2dSprite>().spriteId = postcard.GetComponent<tk2dSprite>().GetSpriteIdByName("postcard_" + chapter);
+		house.GetComponent<tk2dSprite>().spriteId = house.GetComponent<tk2dSprite>().GetSpriteIdByName("building_" + houseName);
+		postcard.GetComponent<tk2dSprite>().spriteId = postcard.GetComponent<tk2dSprite>().GetSpriteIdByName("postcard_" + houseName);
 
 		// Each chapter owns ten consecutive level slots, e.g. chapter 2 sums levels 20 to 29, then
 		// adds that chapter's minigame stars.
-		int temp = 0;
+		int chapterStars = 0;
 		int currentLevel;
 		for (
 			currentLevel = LevelData.Instance.chapter * 10;
@@ -65,13 +65,13 @@ public class LevelSelectController : MonoBehaviour {
 			currentLevel++
 		) {
 			Debug.Log(currentLevel);
-			temp += GameData.Instance.levelStarCollected[currentLevel];
+			chapterStars += GameData.Instance.levelStarCollected[currentLevel];
 		}
 
-		temp += GameData.Instance.minigameStarCollected[LevelData.Instance.chapter];
+		chapterStars += GameData.Instance.minigameStarCollected[LevelData.Instance.chapter];
 
 		// The denominator is fixed text and does not come from the summed data.
-		chapterStarText.GetComponent<tk2dTextMesh>().text = temp.ToString() + " / 33";
+		chapterStarText.GetComponent<tk2dTextMesh>().text = chapterStars.ToString() + " / 33";
 		chapterStarText.GetComponent<tk2dTextMesh>().Commit();
 	}
 	

@@ -14,8 +14,6 @@ public class LoadXmlData : SingletonMonoBehaviour<LoadXmlData> {
 	/// </summary>
 	public List<List<Dictionary<string,string>>> dialogData;
 
-	static Dictionary<string,int> gm;
-
 	// Use this for initialization
 	void Awake () {
 		GetDialog();
@@ -31,39 +29,39 @@ public class LoadXmlData : SingletonMonoBehaviour<LoadXmlData> {
 		XmlNodeList sceneList = xmlDoc.GetElementsByTagName ("scene");
 		List<List<Dictionary<string,string>>> output = new List<List<Dictionary<string, string>>>(); // the final list that will be passed
 				
-		foreach(XmlNode node in sceneList) {
-			XmlNodeList dialogList = node.ChildNodes;
+		foreach(XmlNode sceneNode in sceneList) {
+			XmlNodeList dialogList = sceneNode.ChildNodes;
 			List<Dictionary<string, string>> dictList = new List<Dictionary<string, string>>(); // list of dialogues
 			// Every child node of a scene, including comments or whitespace nodes, becomes an
 			// entry.
-			foreach (XmlNode node2 in dialogList) {
-				XmlNodeList childList = node2.ChildNodes;	
+			foreach (XmlNode dialogNode in dialogList) {
+				XmlNodeList childList = dialogNode.ChildNodes;	
 				Dictionary<string, string> dict = new Dictionary<string, string>(); // particular dialogue
-				foreach(XmlNode node3 in childList){
+				foreach(XmlNode tagNode in childList){
 					// set proper value
-					switch (node3.Name) {
+					switch (tagNode.Name) {
 					case "bg":
 						// A tag that appears twice in one entry makes Add throw; unknown tags are
 						// ignored.
-						dict.Add("bg", node3.InnerText);
+						dict.Add("bg", tagNode.InnerText);
 						break;
 					case "char1":
-						dict.Add("char1", node3.InnerText);
+						dict.Add("char1", tagNode.InnerText);
 						break;
 					case "emo1":
-						dict.Add("emo1", node3.InnerText);
+						dict.Add("emo1", tagNode.InnerText);
 						break;
 					case "char2":
-						dict.Add("char2", node3.InnerText);
+						dict.Add("char2", tagNode.InnerText);
 						break;
 					case "emo2":
-						dict.Add("emo2", node3.InnerText);
+						dict.Add("emo2", tagNode.InnerText);
 						break;
 					case "pos":
-						dict.Add("pos", node3.InnerText);
+						dict.Add("pos", tagNode.InnerText);
 						break;
 					case "text":
-						dict.Add("text", node3.InnerText);
+						dict.Add("text", tagNode.InnerText);
 						break;
 					}
 				}

@@ -333,8 +333,8 @@ public class MainMenuController : MonoBehaviour
 		
 		if (!premiumShopIsShowing && !popupIsShowing)
 		{
-			GameObject tempGO = Resources.Load("MainMenu/Credits") as GameObject;
-			creditsScreen = Instantiate(tempGO) as GameObject;
+			GameObject creditsPrefab = Resources.Load("MainMenu/Credits") as GameObject;
+			creditsScreen = Instantiate(creditsPrefab) as GameObject;
 			creditsScreen.transform.parent = menuPanel.transform;
 			
 			// Each page is reached by moving the panel: new game at x -1940, credits at x 1940,
@@ -408,9 +408,9 @@ public class MainMenuController : MonoBehaviour
 		if (!premiumShopIsShowing && !popupIsShowing)
 		{
 			Vector3 spawnPos = new Vector3(-110, -179, 300);
-			GameObject tempGO = Resources.Load("Shop/Premium_Shop") as GameObject;
+			GameObject premiumShopPrefab = Resources.Load("Shop/Premium_Shop") as GameObject;
 			
-			Instantiate(tempGO, spawnPos, gameObject.transform.rotation);
+			Instantiate(premiumShopPrefab, spawnPos, gameObject.transform.rotation);
 			// The flag is cleared by OnPremiumDialogClose, which also brings back the exit button.
 			premiumShopIsShowing = true;
 			exitButton.SetActiveRecursively(false);
@@ -440,8 +440,8 @@ public class MainMenuController : MonoBehaviour
 				goButton.SetActiveRecursively(false);
 				backButton.SetActiveRecursively(false);
 				Vector3 spawnPos = new Vector3(0, 0, -5);
-				GameObject tempGO = Resources.Load("UI/PopUpScreen") as GameObject;
-				popupScreen = Instantiate(tempGO, spawnPos, gameObject.transform.rotation) as GameObject;
+				GameObject popupPrefab = Resources.Load("UI/PopUpScreen") as GameObject;
+				popupScreen = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 				Dictionary<string, string> dict = new Dictionary<string, string>();
 				dict.Add("OK", "newGame");
 				dict.Add("Cancel", "closePopupMainMenu");
@@ -513,8 +513,8 @@ public class MainMenuController : MonoBehaviour
 			// The photo book is spawned at y -800 and the panel moves to y 800, so the book is
 			// parented to the panel and carried into view; the recipe book mirrors this.
 			Vector3 spawnPos = new Vector3(0, -800, 700.0f);
-			GameObject tempGO = Resources.Load("MainMenu/PhotoBook") as GameObject;
-			photobookScreen = Instantiate(tempGO, spawnPos, gameObject.transform.rotation) as GameObject;
+			GameObject photoBookPrefab = Resources.Load("MainMenu/PhotoBook") as GameObject;
+			photobookScreen = Instantiate(photoBookPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			photobookScreen.transform.parent = menuPanel.transform;
 			iTween.MoveTo(menuPanel, iTween.Hash("y", 800f, "time", 0.5f));
 			selectedPage = 2;
@@ -530,8 +530,8 @@ public class MainMenuController : MonoBehaviour
 		if (!premiumShopIsShowing && !popupIsShowing)
 		{
 			Vector3 spawnPos = new Vector3(0, 800, 700.0f);
-			GameObject tempGO = Resources.Load("MainMenu/RecipeBook") as GameObject;
-			recipebookScreen = Instantiate(tempGO, spawnPos, gameObject.transform.rotation) as GameObject;
+			GameObject recipeBookPrefab = Resources.Load("MainMenu/RecipeBook") as GameObject;
+			recipebookScreen = Instantiate(recipeBookPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			recipebookScreen.transform.parent = menuPanel.transform;
 			iTween.MoveTo(menuPanel, iTween.Hash("y", -800f, "time", 0.5f));
 			selectedPage = 3;
@@ -605,28 +605,28 @@ public class MainMenuController : MonoBehaviour
     	// The popup is placed at z -5 at this object's position; all four result branches create
     	// the same popup, which tells the result and closes with its one button.
     	Vector3 spawnPos = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, -5);
-		GameObject tempPopupGO = Resources.Load("UI/PopUpScreen") as GameObject;
+		GameObject popupPrefab = Resources.Load("UI/PopUpScreen") as GameObject;
     	GameObject popup;
-    	if (type == 0)
+    	if (type == (int)EventsManager.SocialEvent.FACEBOOK_STATUS)
 		{
 			if (isSuccess)
 			{
-				popup = Instantiate(tempPopupGO, spawnPos, gameObject.transform.rotation) as GameObject;
+				popup = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			}
 			else
 			{
-				popup = Instantiate(tempPopupGO, spawnPos, gameObject.transform.rotation) as GameObject;
+				popup = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			}
 		}
 		else
 		{
 			if (isSuccess)
 			{
-				popup = Instantiate(tempPopupGO, spawnPos, gameObject.transform.rotation) as GameObject;
+				popup = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			}
 			else
 			{
-				popup = Instantiate(tempPopupGO, spawnPos, gameObject.transform.rotation) as GameObject;
+				popup = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			}
 		}
 		popupScreen = popup;
@@ -684,8 +684,8 @@ public class MainMenuController : MonoBehaviour
 		if (!popupIsShowing && !premiumShopIsShowing)
 		{
 			Vector3 spawnPos = new Vector3(0, 0, -5);
-			GameObject tempGO = Resources.Load("UI/PopUpScreen") as GameObject;
-			popupScreen = Instantiate(tempGO, spawnPos, gameObject.transform.rotation) as GameObject;
+			GameObject popupPrefab = Resources.Load("UI/PopUpScreen") as GameObject;
+			popupScreen = Instantiate(popupPrefab, spawnPos, gameObject.transform.rotation) as GameObject;
 			Dictionary<string, string> dict = new Dictionary<string, string>();
 			dict.Add("OK", "quitGame");
 			dict.Add("Cancel", "closePopupQuitGame");

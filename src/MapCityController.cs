@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One city marker on the world map; levelNum is the chapter index it opens and also indexes
-/// levelSets, so it must stay within 0..4.
+/// requiredStars, so it must stay within 0..4.
 /// </summary>
 public class MapCityController : MonoBehaviour
 {
@@ -71,7 +71,7 @@ public class MapCityController : MonoBehaviour
 	{
 		// Stars needed to reach each chapter; levelNum picks the entry, e.g. chapter 2 needs 45
 		// stars.
-		int[] levelSets = {0, 15, 45, 85, 120};
+		int[] requiredStars = {0, 15, 45, 85, 120};
 		chapterPrefab = Resources.Load("WorldMap/ChapterSelect") as GameObject;
 		levelPrefab = Resources.Load("WorldMap/LevelDialog") as GameObject;
 		chapterScreenPos = new Vector3(0, 0, 100);
@@ -93,7 +93,7 @@ public class MapCityController : MonoBehaviour
 			house.GetComponent<tk2dSprite>().color = new Color(0f, 0f, 0f, 1f);
 			gameObject.GetComponent<tk2dSprite>().color = new Color(0f, 0f, 0f, 0f);
 			// Strictly greater: with exactly 45 stars, chapter 2 keeps its arrow.
-			if ((levelSets[levelNum] > SingletonMonoBehaviour<GameData>.Instance.star))
+			if ((requiredStars[levelNum] > SingletonMonoBehaviour<GameData>.Instance.star))
 			{
 				arrow.active = false;
 			}

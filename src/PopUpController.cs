@@ -35,8 +35,8 @@ public class PopUpController : MonoBehaviour
 			// tagged UICamera. Everywhere else the MainCamera is used.
 			if(Application.loadedLevelName == "RCGame" || Application.loadedLevelName == "RCDishes")
 			{
-				Camera mainCamera = GameObject.FindGameObjectWithTag("UICamera").camera;
-				buttons[i].GetComponent<tk2dButton>().viewCamera = mainCamera;
+				Camera uiCamera = GameObject.FindGameObjectWithTag("UICamera").camera;
+				buttons[i].GetComponent<tk2dButton>().viewCamera = uiCamera;
 				}
 			else
 			{

@@ -55,13 +55,13 @@ public class ShopController : MonoBehaviour
 			else
 			{
 				string spriteName = "shop_";
-				int n = SingletonMonoBehaviour<RecipeController>.Instance.ingredientList[LevelData.Instance.chapter][slotNumber];
+				int ingredientIndex = SingletonMonoBehaviour<RecipeController>.Instance.ingredientList[LevelData.Instance.chapter][slotNumber];
 				// The shop sprite is "shop_" plus the ingredient name in lower case. The same name
 				// is the localization key for its label.
-				spriteName+= SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[n];
+				spriteName+= SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[ingredientIndex];
 				spriteName  = spriteName.ToLower();
 
-				shopItem.GetComponent<ShopItemController>().nameText.GetComponent<tk2dTextMesh>().text = Localization.instance.Get(SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[n]);
+				shopItem.GetComponent<ShopItemController>().nameText.GetComponent<tk2dTextMesh>().text = Localization.instance.Get(SingletonMonoBehaviour<RecipeController>.Instance.ingredientArray[ingredientIndex]);
 				shopItem.GetComponent<ShopItemController>().nameText.GetComponent<tk2dTextMesh>().Commit();
 				tk2dSprite sprite = shopItem.GetComponent<ShopItemController>().image.GetComponent<tk2dSprite>();
 				sprite.spriteId = sprite.GetSpriteIdByName(spriteName);

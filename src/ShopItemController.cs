@@ -48,10 +48,10 @@ public class ShopItemController : MonoBehaviour {
 		// Only selected tiles get a loading bar, and only for a normal delivery. Every tile is
 		// cleared either way, so the next order starts empty.
 		if (isNormalDelivery && isSelected) {
-			GameObject loadingBar = Resources.Load("UI/LoadingBar") as GameObject;
-			GameObject obj = Instantiate(loadingBar, new Vector3(transform.position.x, transform.position.y + 30.0f, transform.position.z - 30), transform.rotation) as GameObject;
-			obj.transform.parent = gameObject.transform;
-			obj.GetComponent<LoadingBarController>().StartLoading(5);
+			GameObject loadingBarPrefab = Resources.Load("UI/LoadingBar") as GameObject;
+			GameObject loadingBarObj = Instantiate(loadingBarPrefab, new Vector3(transform.position.x, transform.position.y + 30.0f, transform.position.z - 30), transform.rotation) as GameObject;
+			loadingBarObj.transform.parent = gameObject.transform;
+			loadingBarObj.GetComponent<LoadingBarController>().StartLoading(5);
 		}
 		if (itemHighlight) {
 			itemHighlight.active = false;

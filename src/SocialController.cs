@@ -12,7 +12,7 @@ public class SocialController : SingletonMonoBehaviour<SocialController> {
     private bool pendingFacebookPost;
     private bool pendingTweet;
 
-    private string tempMessage;
+    private string pendingMessage;
     private string twitterConsumerKey = "YOUR_TWITTER_CONSUMER_KEY";
     private string twitterConsumerSecret = "YOUR_TWITTER_CONSUMER_SECRET";
     #endregion
@@ -92,13 +92,13 @@ public class SocialController : SingletonMonoBehaviour<SocialController> {
         {
             TwitterAndroid.postStatusUpdate(tweet);
             pendingTweet = false;
-            tempMessage = string.Empty;
+            pendingMessage = string.Empty;
         }
         else
         {
             TwitterAndroid.showLoginDialog();
             pendingTweet = true;
-            tempMessage = tweet;
+            pendingMessage = tweet;
         }
     }
     #endregion
@@ -132,7 +132,7 @@ public class SocialController : SingletonMonoBehaviour<SocialController> {
         
         if (this.pendingFacebookPost)
         {
-            PostToFacebook(this.tempMessage);
+            PostToFacebook(this.pendingMessage);
         }
     }
     void OnFacebookReauthorized()
@@ -141,7 +141,7 @@ public class SocialController : SingletonMonoBehaviour<SocialController> {
         
         if (this.pendingFacebookPost)
         {
-            PostToFacebook(this.tempMessage);
+            PostToFacebook(this.pendingMessage);
         }
     }
 
@@ -151,7 +151,7 @@ public class SocialController : SingletonMonoBehaviour<SocialController> {
         Debug.Log("Twitter login success");
         if(this.pendingTweet)
         {
-            PostToTwitter(this.tempMessage);
+            PostToTwitter(this.pendingMessage);
         }
 
     }

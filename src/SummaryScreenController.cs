@@ -23,7 +23,6 @@ public class SummaryScreenController : MonoBehaviour {
 	private bool isShowingPopup = false;
 	private bool hasReceivedFBBonus = false;
 	private bool hasReceivedTwitterBonus = false;
-	private static Dictionary<string, int> ir = new Dictionary<string, int> {};
 
 	void OnEnable ()
 	{
@@ -99,19 +98,19 @@ public class SummaryScreenController : MonoBehaviour {
 			delay++;
 		}
 		
-		tk2dSprite ts = topText.GetComponent<tk2dSprite>();
+		tk2dSprite topTextSprite = topText.GetComponent<tk2dSprite>();
 		switch (totalStars)
 		{
 			case 1:
-				ts.spriteId = ts.GetSpriteIdByName("not_bad");
+				topTextSprite.spriteId = topTextSprite.GetSpriteIdByName("not_bad");
 			break;
 		
 			case 2:
-				ts.spriteId = ts.GetSpriteIdByName("good_job");
+				topTextSprite.spriteId = topTextSprite.GetSpriteIdByName("good_job");
 				break;
 			
 			case 3:
-				ts.spriteId = ts.GetSpriteIdByName("perfect");
+				topTextSprite.spriteId = topTextSprite.GetSpriteIdByName("perfect");
 			break;
 			
 			default:
@@ -371,11 +370,10 @@ public class SummaryScreenController : MonoBehaviour {
 
 		// The Close button sends closePopup, which OnNotificationAction handles by clearing the
 		// flag and destroying the popup.
-		Dictionary<string, string> buttQuestNames = new Dictionary<string, string>();
-		buttQuestNames.Add("Close", "closePopup");
+		Dictionary<string, string> buttonInfo = new Dictionary<string, string>();
+		buttonInfo.Add("Close", "closePopup");
 		
-		// facebook
-		if (type == 0)
+		if (type == (int)EventsManager.SocialEvent.FACEBOOK_STATUS)
 		{
 			if (isSuccess)
 			{
@@ -383,7 +381,7 @@ public class SummaryScreenController : MonoBehaviour {
 				
 				if (!hasReceivedFBBonus)
 				{
-					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccessWithBonus").Replace("\\n", "\n"), buttQuestNames);
+					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccessWithBonus").Replace("\\n", "\n"), buttonInfo);
 					
 					// give bonus money
 					SingletonMonoBehaviour<GameData>.Instance.AddMoney((int)SingletonMonoBehaviour<LevelController>.Instance.moneyEarned/10);
@@ -397,13 +395,13 @@ public class SummaryScreenController : MonoBehaviour {
 				}
 				else
 				{
-					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccess").Replace("\\n", "\n"), buttQuestNames);
+					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccess").Replace("\\n", "\n"), buttonInfo);
 				}
 			}
 			else
 			{
 				isShowingPopup = true;
-				EventsManager.OnNotification("Post Failed", buttQuestNames);
+				EventsManager.OnNotification("Post Failed", buttonInfo);
 			}
 		}
 		// twitter
@@ -415,7 +413,7 @@ public class SummaryScreenController : MonoBehaviour {
 				
 				if (!hasReceivedTwitterBonus)
 				{
-					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccessWithBonus").Replace("\\n", "\n"), buttQuestNames);
+					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccessWithBonus").Replace("\\n", "\n"), buttonInfo);
 					
 					// give bonus money
 					SingletonMonoBehaviour<GameData>.Instance.AddMoney((int)SingletonMonoBehaviour<LevelController>.Instance.moneyEarned/10);
@@ -429,13 +427,13 @@ public class SummaryScreenController : MonoBehaviour {
 				}
 				else
 				{
-					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccess").Replace("\\n", "\n"), buttQuestNames);
+					EventsManager.OnNotification(Localization.instance.Get("popupPostSuccess").Replace("\\n", "\n"), buttonInfo);
 				}
 			}
 			else
 			{
 				isShowingPopup = true;
-				EventsManager.OnNotification("Post Failed", buttQuestNames);
+				EventsManager.OnNotification("Post Failed", buttonInfo);
 			}
 		}
 		
