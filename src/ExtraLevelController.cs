@@ -18,11 +18,6 @@ public class ExtraLevelController : MonoBehaviour {
 	private GameObject popupScreen;
 	private bool popupIsShowing = false;
 	
-	/// <summary>
-	/// Declared but not read in this class.
-	/// </summary>
-	private static Dictionary<string, int> jx;
-	
 	void OnEnable() {
 		EventsManager.onNotificationActionE += OnNotificationAction;
 		

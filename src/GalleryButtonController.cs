@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 
 /// <summary>
@@ -19,7 +18,6 @@ public class GalleryButtonController : MonoBehaviour
 		public string name;
 		bool isLocked = false;
 		bool isSelected = false;
-		static Dictionary<string, int> im;
  
 		void Start ()
 		{

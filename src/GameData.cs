@@ -252,14 +252,14 @@ public class GameData : SingletonMonoBehaviour<GameData> {
 			ES2.Save(johnHasUnlocked, "johnHasUnlocked" + playerIndex);
 			ES2.Save(marioHasUnlocked, "marioHasUnlocked" + playerIndex);
 
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < unlockedItems.Count; i++)
 			{
 				// Item keys put the slot index first, unlike the other keys; EraseGame and
 				// LoadGame use the same order.
 				ES2.Save(unlockedItems[i], playerIndex + "unlockedItems" + i);
 			}
 
-			for (int i = 0; i < 8; i++)
+			for (int i = 0; i < purchasedItems.Count; i++)
 			{
 				ES2.Save(purchasedItems[i], playerIndex + "purchasedItems" + i);
 			}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class MusicController : MonoBehaviour
 {
@@ -7,8 +6,6 @@ public class MusicController : MonoBehaviour
 	/// PlayMusic takes the scene name at enable time, so one instance per scene picks that scene's
 	/// track.
 	/// </summary>
-	static Dictionary<string, int> ip;
-
 	void OnEnable()
 	{
 		string scene = Application.loadedLevelName;
@@ -40,11 +37,11 @@ public class MusicController : MonoBehaviour
 				}
 				else
 				{
-					CheckAndPlayMusic("chapter_" + ((int)SingletonMonoBehaviour<LevelData>.Instance.chapter + 1));
+					CheckAndPlayMusic("chapter_" + (SingletonMonoBehaviour<LevelData>.Instance.chapter + 1));
 				}
 			break;
 			case "RCCompetition":
-				CheckAndPlayMusic("chapter_" + ((int)SingletonMonoBehaviour<LevelData>.Instance.chapter + 1));
+				CheckAndPlayMusic("chapter_" + (SingletonMonoBehaviour<LevelData>.Instance.chapter + 1));
 			break;
 			case "RCDishes":
 				CheckAndPlayMusic("dishes_song");

@@ -20,7 +20,7 @@ public class NewspaperController : MonoBehaviour {
 	}
 	
 	void Pressed(Vector2 pos){
-		Ray ray = Camera.main.ScreenPointToRay( (Vector3)pos );
+		Ray ray = Camera.main.ScreenPointToRay(pos);
 		RaycastHit hit;
 		// Needs a 3D collider on this object; a hit on anything else is ignored.
 		if( Physics.Raycast(ray, out hit, Mathf.Infinity) ){

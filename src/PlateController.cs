@@ -84,7 +84,7 @@ public class PlateController : MonoBehaviour {
 				dirtiness = 0;
 			}
 			// dirtinessStart must be non-zero, or the ratio becomes NaN or infinite.
-			float dirtinessRatio = (float)dirtiness / (float)dirtinessStart;
+			float dirtinessRatio = (float)dirtiness / dirtinessStart;
 			// Phases are set by thresholds; for example, with a start of 30, dirtiness 15 gives a
 			// ratio of 0.5 and so phase 2.
 			if (dirtinessRatio > 0.66f) {

@@ -42,9 +42,7 @@ public class RamenRecipeButton : MonoBehaviour
 		}
 		
 		// Bowl size repeats every three dishes: index 0 large, 1 small, 2 medium, 3 large again.
-		int tempMod = index % 3;
-		
-		switch(tempMod)
+		switch(index % 3)
 		{
 			case 0:
 				bowlSize = "large";

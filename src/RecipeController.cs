@@ -31,7 +31,7 @@ public class RecipeController : SingletonMonoBehaviour<RecipeController> {
 	
 	void initializeIngredientList(){
 		// Seven rows of nine ingredient indices; -1 marks an empty slot.
-		ingredientList = new int[7][];
+		ingredientList = new int[NUMOFCHAPTERS][];
 		ingredientList[0] = new int[]{0,1,5,-1,-1,-1,-1,0,-1}; //small
 		ingredientList[1] = new int[]{0,1,5,7,-1,-1,0,0,-1}; //medium
 		ingredientList[2] = new int[]{0,2,7,8,4,-1,0,0,0}; //large
